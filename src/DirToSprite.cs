@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using FullInspector;
+
+/// <summary>
+/// Serializable wrapper so Full Inspector can edit a Dir-to-Sprite dictionary.
+/// </summary>
+[Serializable]
+public class DirToSprite : fiValue<Dictionary<Dir, UnityEngine.Sprite>> { }

@@ -1,0 +1,184 @@
+using System;
+using System.Collections;
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+/// <summary>
+/// Colour room. Its solution is a saved shuffle of the inspector pattern, and the input is a
+/// sliding window over the latest entries.
+/// </summary>
+public class RGBRoomChecker : SLobject
+{
+    public PlayMakerFSM myFSM;
+
+    public SpriteRenderer RedRoom;
+
+    public SpriteRenderer BlueRoom;
+
+    public Sprite RedRoomLock;
+
+    public Sprite BlueRoomLock;
+
+    public GameObject RedRoomBW;
+
+    public GameObject BlueRoomBW;
+
+    public int[] solutionRGBPattern;
+
+    private int addedRGBPatternTop = -1;
+
+    public int[] addedRGBPattern;
+
+    [SerializeField]
+    private IntToSprite dollSprites;
+
+    [SerializeField]
+    private SpriteRenderer[] dollRenderers;
+
+    private void Awake()
+    {
+        if (!this.easyLoad<int>(ref this.solutionRGBPattern, "solutionRGBPattern"))
+        {
+            this.makeSolutionPattern();
+        }
+        // The input is restored only if its top index was saved. Otherwise it starts empty with
+        // top at -1.
+        if (this.easyLoad<int>(ref this.addedRGBPatternTop, "addedRGBPatternTop"))
+        {
+            this.easyLoad<int>(ref this.addedRGBPattern, "addedRGBPattern");
+        }
+        this.SetDollRenderers();
+    }
+
+    private void makeSolutionPattern()
+    {
+        // Fisher–Yates-style draw without repeats, so the result is a permutation of the inspector
+        // values.
+        int[] array = new int[this.solutionRGBPattern.Length];
+        int index;
+        System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+        for (int i = 0; i < this.solutionRGBPattern.Length; i++)
+        {
+            list.Add(i);
+        }
+        for (int i = 0; i < this.solutionRGBPattern.Length; i++)
+        {
+            index = global::UnityEngine.Random.Range(0, list.Count);
+            array[i] = this.solutionRGBPattern[list[index]];
+            list.RemoveAt(index);
+        }
+        this.solutionRGBPattern = array;
+        this.easySave<int>(this.solutionRGBPattern, "solutionRGBPattern");
+    }
+
+    private void SetDollRenderers()
+    {
+        for (int i = 0; i < this.solutionRGBPattern.Length; i++)
+        {
+            // Solution values are used as doll sprite keys, including values of 10 and above.
+            this.dollRenderers[i].sprite = this.dollSprites.Value[this.solutionRGBPattern[i]];
+        }
+    }
+
+    public void RGBAdd(string addC)
+    {
+        int num = -1;
+        if (addC == "R")
+        {
+            num = 0;
+        }
+        else if (addC == "G")
+        {
+            num = 1;
+        }
+        else
+        {
+            // Any string other than "R" or "G" counts as 2.
+            num = 2;
+        }
+        if (this.addedRGBPatternTop < this.addedRGBPattern.Length - 1)
+        {
+            // This fills the window until full. After that the older entries shift left and the
+            // newest goes in the last slot.
+            this.addedRGBPattern[this.addedRGBPatternTop += 1] = num;
+        }
+        else
+        {
+            for (int i = 0; i < this.addedRGBPattern.Length - 1; i++)
+            {
+                this.addedRGBPattern[i] = this.addedRGBPattern[i + 1];
+            }
+            this.addedRGBPattern[this.addedRGBPatternTop] = num;
+        }
+        if (this.CheckInputNumbers())
+        {
+            base.StartCoroutine(this.WaitForFade());
+        }
+        // Input is saved after the check, so the stored sequence includes the entry that solved
+        // it.
+        this.easySave<int>(this.addedRGBPattern, "addedRGBPattern");
+        this.easySave<int>(this.addedRGBPatternTop, "addedRGBPatternTop");
+    }
+
+    public bool CheckInputNumbers()
+    {
+        for (int i = 0; i < this.solutionRGBPattern.Length; i++)
+        {
+            int num;
+            // Values of 10 or more stand for the same colour as value-10; only the doll sprite
+            // differs. For example, 11 requires an input of 1.
+            if (this.solutionRGBPattern[i] >= 10)
+            {
+                num = this.solutionRGBPattern[i] - 10;
+            }
+            else
+            {
+                num = this.solutionRGBPattern[i];
+            }
+            if (this.addedRGBPattern[i] != num)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    public void WaitForRGBAdd(string addC)
+    {
+        base.StartCoroutine(this.WaitForRGBAddC(addC));
+    }
+
+    public IEnumerator WaitForRGBAddC(string addC)
+    {
+        while (Singleton<GameManager>.GetInstance.MapChanging)
+        {
+            yield return null;
+        }
+        this.RGBAdd(addC);
+        yield break;
+    }
+
+    public void ClearRGBMap()
+    {
+        this.RedRoom.sprite = this.RedRoomLock;
+        this.BlueRoom.sprite = this.BlueRoomLock;
+        this.RedRoomBW.SetActive(true);
+        this.BlueRoomBW.SetActive(true);
+    }
+
+    public IEnumerator WaitForFade()
+    {
+        Singleton<ButtonManager>.GetInstance.LockMapTouch();
+        // The reason is recorded so other code can see why touch is locked. It is removed before
+        // unlocking.
+        Singleton<ButtonManager>.GetInstance.lockingReasons.Add("WaitForFading");
+        while (Singleton<GameManager>.GetInstance.Fading)
+        {
+            yield return null;
+        }
+        Singleton<ButtonManager>.GetInstance.lockingReasons.Remove("WaitForFading");
+        Singleton<ButtonManager>.GetInstance.UnLockMapTouch();
+        this.myFSM.SendEvent("Solving");
+        yield break;
+    }
+}

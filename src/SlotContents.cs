@@ -1,0 +1,145 @@
+using System;
+using System.Collections;
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// One reel symbol. Its number indexes FrameJackPot.ContentDB, and dragging it onto another symbol
+/// swaps the two.
+/// </summary>
+public class SlotContents : MonoBehaviour
+{
+    [SerializeField]
+    private FrameJackPot myFrame;
+
+    [SerializeField]
+    private FrameSlotMachineFixer myFixerFrame;
+
+    [SerializeField]
+    private JackPotLine myLine;
+
+    public int number;
+
+    public string name;
+
+    public Transform myTr;
+
+    public bool isSwapping;
+
+    private void Start()
+    {
+        this.myTr = base.gameObject.transform;
+    }
+
+    public void SetContentData(int i)
+    {
+        this.number = i;
+        this.name = this.myFrame.ContentDB[i].name;
+        base.GetComponent<SpriteRenderer>().sprite = this.myFrame.ContentDB[i].Visual;
+        if (base.GetComponent<Animator>())
+        {
+            base.GetComponent<Animator>().runtimeAnimatorController = this.myFrame.ContentDB[i].myController;
+        }
+    }
+
+    public void Swap(SlotContents toS)
+    {
+        int number = this.number;
+        // The number is copied first because SetContentData overwrites this.number.
+        this.SetContentData(toS.number);
+        toS.SetContentData(number);
+        // Both reels are saved because the swap may cross reels.
+        toS.myLine.SaveCardData();
+        this.myLine.SaveCardData();
+    }
+
+    private void OnMouseDown()
+    {
+        base.StartCoroutine(this.dragging());
+    }
+
+    private IEnumerator dragging()
+    {
+        base.GetComponent<BoxCollider2D>().enabled = false;
+        this.myFixerFrame.illusion.gameObject.SetActive(true);
+        this.myFixerFrame.illusion.sprite = base.GetComponent<SpriteRenderer>().sprite;
+        Collider2D tmpC = null;
+        for (;;)
+        {
+            Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            vector.z = base.transform.position.z;
+            RaycastHit2D hit = Physics2D.Raycast(vector, Vector2.zero);
+            if (hit.collider == null)
+            {
+                if (tmpC != null && tmpC.tag.Equals("Bullet"))
+                {
+                    // These colour values are clamped to white.
+                    tmpC.GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, 255f);
+                    tmpC = null;
+                }
+            }
+            else if (tmpC != hit.collider)
+            {
+                if (tmpC && tmpC.tag.Equals("Bullet"))
+                {
+                    tmpC.GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, 255f);
+                    tmpC = null;
+                }
+                tmpC = hit.collider;
+                if (tmpC.tag.Equals("Bullet"))
+                {
+                    tmpC.GetComponent<SpriteRenderer>().color = this.myFixerFrame.ChageColor;
+                }
+            }
+            if (Input.GetMouseButtonUp(0))
+            {
+                this.myFixerFrame.illusion.gameObject.SetActive(false);
+                base.GetComponent<BoxCollider2D>().enabled = true;
+                // Only colliders tagged "Bullet" are swap targets. A drop elsewhere just cancels.
+                if (hit.collider != null && hit.collider.tag == "Bullet")
+                {
+                    base.StartCoroutine(this.swapping(hit.collider.GetComponent<SlotContents>()));
+                }
+                if (tmpC && tmpC.tag.Equals("Bullet"))
+                {
+                    tmpC.GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, 255f);
+                    tmpC = null;
+                }
+                yield break;
+            }
+            this.myFixerFrame.illusion.transform.position = vector;
+            yield return null;
+        }
+    }
+
+    private IEnumerator swapping(SlotContents toS)
+    {
+        this.myFixerFrame.Lock();
+        base.GetComponent<BoxCollider2D>().enabled = false;
+        toS.GetComponent<BoxCollider2D>().enabled = false;
+        this.isSwapping = true;
+        toS.isSwapping = true;
+        float moveSpeed = 0.7f;
+        GameObject gameObject = base.gameObject;
+        GameObject gameObject2 = toS.gameObject;
+        Tween aTween = gameObject.transform.DOMove(gameObject2.transform.position, moveSpeed, false).SetAutoKill(false);
+        Tween bTween = gameObject2.transform.DOMove(gameObject.transform.position, moveSpeed, false).SetAutoKill(false);
+        Tween arTween = gameObject.transform.DORotate(gameObject2.transform.eulerAngles, moveSpeed, RotateMode.Fast).SetAutoKill(false);
+        Tween brTween = gameObject2.transform.DORotate(gameObject.transform.eulerAngles, moveSpeed, RotateMode.Fast).SetAutoKill(false);
+        // Both symbols animate to each other's pose, then snap back. The actual swap exchanges
+        // their data, so the reel positions never change.
+        yield return aTween.WaitForCompletion();
+        // The tweens were kept alive with SetAutoKill(false) so they can be rewound here.
+        aTween.Rewind(true);
+        bTween.Rewind(true);
+        arTween.Rewind(true);
+        brTween.Rewind(true);
+        this.Swap(toS);
+        base.GetComponent<BoxCollider2D>().enabled = true;
+        toS.GetComponent<BoxCollider2D>().enabled = true;
+        this.isSwapping = false;
+        toS.isSwapping = false;
+        this.myFixerFrame.UnLock();
+        yield break;
+    }
+}
