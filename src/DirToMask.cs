@@ -6,4 +6,4 @@ using FullInspector;
 /// Serializable wrapper so Full Inspector can edit a Dir-to-SpriteMask dictionary.
 /// </summary>
 [Serializable]
-public class DirToMask : fiValue<Dictionary<Dir,SpriteMask>> { }
+public class DirToMask : fiValue<Dictionary<FourDir,SpriteMask>> { }

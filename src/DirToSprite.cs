@@ -6,4 +6,4 @@ using FullInspector;
 /// Serializable wrapper so Full Inspector can edit a Dir-to-Sprite dictionary.
 /// </summary>
 [Serializable]
-public class DirToSprite : fiValue<Dictionary<Dir, UnityEngine.Sprite>> { }
+public class DirToSprite : fiValue<Dictionary<FourDir, UnityEngine.Sprite>> { }

@@ -111,7 +111,7 @@ public class Trail : SLobject
             // diagonal.
             var RightUpGo = Car.DOLocalMove(new Vector3(2f, 2f), whatShalf).SetEase(Ease.Linear).SetRelative();
             yield return RightUpGo.WaitForCompletion();
-            CarRen.sprite = Spirtes.Value[Dir.Up];
+            CarRen.sprite = Spirtes.Value[FourDir.Up];
             var RightUpGo2 = Car.DOLocalMove(new Vector3(2f, 2f), whatShalf).SetEase(Ease.Linear).SetRelative();
             yield return RightUpGo2.WaitForCompletion();
 
@@ -120,7 +120,7 @@ public class Trail : SLobject
 
             var LeftUpGo = Car.DOLocalMove(new Vector3(-2f, 2f), whatShalf).SetEase(Ease.Linear).SetRelative();
             yield return LeftUpGo.WaitForCompletion();
-            CarRen.sprite = Spirtes.Value[Dir.Left];
+            CarRen.sprite = Spirtes.Value[FourDir.Left];
             var LeftUpGo2 = Car.DOLocalMove(new Vector3(-2f, 2f), whatShalf).SetEase(Ease.Linear).SetRelative();
             yield return LeftUpGo2.WaitForCompletion();
 
@@ -129,7 +129,7 @@ public class Trail : SLobject
 
             var LeftDownGo = Car.DOLocalMove(new Vector3(-2f, -2f), whatShalf).SetEase(Ease.Linear).SetRelative();
             yield return LeftDownGo.WaitForCompletion();
-            CarRen.sprite = Spirtes.Value[Dir.Down];
+            CarRen.sprite = Spirtes.Value[FourDir.Down];
             var LeftDownGo2 = Car.DOLocalMove(new Vector3(-2f, -2f), whatShalf).SetEase(Ease.Linear).SetRelative();
             yield return LeftDownGo2.WaitForCompletion();
 
@@ -138,7 +138,7 @@ public class Trail : SLobject
 
             var RightDownGo = Car.DOLocalMove(new Vector3(2f, -2f), whatShalf).SetEase(Ease.Linear).SetRelative();
             yield return RightDownGo.WaitForCompletion();
-            CarRen.sprite = Spirtes.Value[Dir.Right];
+            CarRen.sprite = Spirtes.Value[FourDir.Right];
             var RightDownGo2 = Car.DOLocalMove(new Vector3(2f, -2f), whatShalf).SetEase(Ease.Linear).SetRelative();
             yield return RightDownGo2.WaitForCompletion();
         }
@@ -155,10 +155,10 @@ public class Trail : SLobject
     public void clearAlready()//Game Play
     {
 		StartCoroutine (CarLoop ());
-        Masks.Value[Dir.Left].size = VerticalFull;
-        Masks.Value[Dir.Right].size = VerticalFull;
-        Masks.Value[Dir.Up].size = HorinzonFull;
-        Masks.Value[Dir.Down].size = HorinzonFull;
+        Masks.Value[FourDir.Left].size = VerticalFull;
+        Masks.Value[FourDir.Right].size = VerticalFull;
+        Masks.Value[FourDir.Up].size = HorinzonFull;
+        Masks.Value[FourDir.Down].size = HorinzonFull;
     }
 
     IEnumerator TrailLoad()
@@ -168,23 +168,23 @@ public class Trail : SLobject
 		// Each strip takes its side's travel time plus whatS. With the defaults that is 9.5 + 1 =
 		// 10.5 s for horizontal sides and 7 s for vertical ones.
 		var RightGo = DOTween.To(
-			        () => Masks.Value[Dir.Down].size,
-			          x => Masks.Value[Dir.Down].size = x, HorinzonFull, HorS + whatS).SetEase(Ease.Linear);
+			        () => Masks.Value[FourDir.Down].size,
+			          x => Masks.Value[FourDir.Down].size = x, HorinzonFull, HorS + whatS).SetEase(Ease.Linear);
         yield return RightGo.WaitForCompletion();
         
         var UpGo = DOTween.To(
-                     () => Masks.Value[Dir.Right].size,
-                       x => Masks.Value[Dir.Right].size = x, VerticalFull, Vers + whatS).SetEase(Ease.Linear);
+                     () => Masks.Value[FourDir.Right].size,
+                       x => Masks.Value[FourDir.Right].size = x, VerticalFull, Vers + whatS).SetEase(Ease.Linear);
         yield return UpGo.WaitForCompletion();
         
         var LefttGo = DOTween.To(
-                     () => Masks.Value[Dir.Up].size,
-                       x => Masks.Value[Dir.Up].size = x, HorinzonFull, HorS + whatS).SetEase(Ease.Linear);
+                     () => Masks.Value[FourDir.Up].size,
+                       x => Masks.Value[FourDir.Up].size = x, HorinzonFull, HorS + whatS).SetEase(Ease.Linear);
         yield return LefttGo.WaitForCompletion();
         
         var DownGo = DOTween.To(
-                     () => Masks.Value[Dir.Left].size,
-                       x => Masks.Value[Dir.Left].size = x, VerticalFull, Vers + whatS).SetEase(Ease.Linear);
+                     () => Masks.Value[FourDir.Left].size,
+                       x => Masks.Value[FourDir.Left].size = x, VerticalFull, Vers + whatS).SetEase(Ease.Linear);
         yield return DownGo.WaitForCompletion();
 
         // The FSM advances only after all four masks have finished, in the order bottom, right,

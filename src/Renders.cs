@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// The renderers of one trail.
+/// </summary>
+[System.Serializable]
+public class Renders
+{
+    public SpriteRenderer[] myRenderers;
+}
