@@ -462,6 +462,39 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// As Unity's serialiser does for a new script: a null serialised string, array, List or
+        /// [Serializable] class field starts empty rather than null.
+        /// </summary>
+        internal static void InitSerialized(object target, int depth = 0)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            if (depth > 7 || target is IEnumerable) return;
+            for (Type t = target.GetType(); t != null && !coreTypes.Contains(t) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(flags))
+                {
+                    if (f.IsLiteral || f.IsInitOnly || f.IsNotSerialized || !Serialised(f)) continue;
+                    Type ft = f.FieldType;
+                    object value = f.GetValue(target);
+                    if (value == null)
+                    {
+                        if (ft == typeof(string)) value = "";
+                        else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+                        else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) value = Activator.CreateInstance(ft);
+                        else continue;
+                    }
+                    else if (!ft.IsValueType || ft.IsPrimitive || ft.IsEnum || ft.Assembly == typeof(Object).Assembly)
+                    {
+                        continue;
+                    }
+                    InitSerialized(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         static bool Serialised(FieldInfo f)
         {
             if (!f.IsPublic && !f.GetCustomAttributes().Any(a => a.GetType().Name == "SerializeField")) return false;

@@ -101,6 +101,7 @@ namespace UnityEngine
                 return rect;
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            Engine.InitSerialized(c);
             AttachComponent(c);
             Engine.Refresh(this);
             return c;
