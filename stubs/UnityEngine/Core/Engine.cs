@@ -262,7 +262,7 @@ namespace UnityEngine
             object y = co.waitingOn;
             if (co.yieldFrame >= Time.frame) return false;
             if (y is WaitForFixedUpdate || y is WaitForEndOfFrame || y is Coroutine) return false;
-            if (y is WaitForSeconds) return Time.exact >= co.resumeAt - 1e-9;
+            if (y is WaitForSeconds) return Time.exact >= co.resumeAt - 1e-6;
             if (y is CustomYieldInstruction) return !((CustomYieldInstruction)y).keepWaiting;
             if (y is AsyncOperation) return ((AsyncOperation)y).isDone;
             return true;
@@ -277,7 +277,7 @@ namespace UnityEngine
 
         static void ApplyDestroys()
         {
-            foreach (var d in destroys.Where(d => d.Value <= Time.exact + 1e-9).ToList())
+            foreach (var d in destroys.Where(d => d.Value <= Time.exact + 1e-6).ToList())
             {
                 destroys.Remove(d);
                 DestroyNow(d.Key);

@@ -58,7 +58,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f)
         {
             if (IsNull(obj)) return;
-            Engine.ScheduleDestroy(obj, Time.time + t);
+            Engine.ScheduleDestroy(obj, Time.exact + t);
         }
 
         public static void DontDestroyOnLoad(Object target)
