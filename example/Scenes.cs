@@ -122,7 +122,7 @@ public static class Scenes
         buttons.myJoyDragButton = Make("JoystickDrag", canvas, false);
         buttons.AButtonDragButton = Make("AButtonDrag", canvas, false);
 
-        GameObject mark = Make("QuestionMark", managers.transform);
+        GameObject mark = Make("QuestionMark");
         objects.myEventQuestionMark = mark.AddComponent<EventQuestionMark>();
         Set(objects.myEventQuestionMark, "hello", new[] { Sprite.Create("Look"), Sprite.Create("Talk") });
         Set(objects.myEventQuestionMark, "myRen", mark.AddComponent<SpriteRenderer>());

@@ -65,7 +65,12 @@ namespace UnityEngine
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
-            go.transform.root.gameObject.keptScene = true;
+            if (go.transform.parent != null)
+            {
+                Debug.Log("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            go.keptScene = true;
         }
 
         public static Object Instantiate(Object original)
