@@ -15,7 +15,7 @@ namespace UnityEngine
         /// <summary>The enabled camera tagged "MainCamera" on an active object.</summary>
         public static Camera main
         {
-            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
+            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); }
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)

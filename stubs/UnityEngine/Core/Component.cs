@@ -47,11 +47,6 @@ namespace UnityEngine
             return owner.GetComponent(type);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return owner.GetComponentInChildren<T>(includeInactive);
@@ -60,11 +55,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return owner.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public bool CompareTag(string value)
-        {
-            return owner.CompareTag(value);
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -86,11 +76,6 @@ namespace UnityEngine
                 enabledField = value;
                 if (owner != null) Engine.Refresh(owner);
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledField && owner.activeInHierarchy; }
         }
 
         internal override bool IsEnabled
@@ -120,11 +105,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             Engine.StopCoroutine(this, null, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopAllCoroutines(this);
         }
 
         public static void print(object message)

@@ -372,7 +372,7 @@ namespace UnityEngine
 
         // ---- Instantiate
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, (Vector3, Quaternion)? place)
+        internal static Object Clone(Object original, Transform parent, (Vector3, Quaternion)? place)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -392,18 +392,7 @@ namespace UnityEngine
                     if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map, true);
                 }
                 root.name = source.name + "(Clone)";
-                if (parent != null)
-                {
-                    if (worldSpace)
-                    {
-                        root.transform.SetParent(parent, false);
-                        root.transform.position = source.transform.position;
-                    }
-                    else
-                    {
-                        root.transform.SetParent(parent, false);
-                    }
-                }
+                if (parent != null) root.transform.SetParent(parent, false);
                 if (place.HasValue)
                 {
                     root.transform.position = place.Value.Item1;

@@ -74,11 +74,6 @@ namespace UnityEngine
             Engine.Refresh(this);
         }
 
-        public bool CompareTag(string value)
-        {
-            return tag == value;
-        }
-
         internal void AttachComponent(Component c)
         {
             c.owner = this;

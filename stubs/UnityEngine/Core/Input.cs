@@ -10,8 +10,6 @@ namespace UnityEngine
     public struct Touch
     {
         public TouchPhase phase;
-        public Vector2 position;
-        public int fingerId;
     }
 
     public static class Input
@@ -48,11 +46,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button)
         {
             return button == 0 && upThisFrame;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && held;
         }
 
         internal static void Press(Vector2 position)

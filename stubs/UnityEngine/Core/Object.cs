@@ -75,42 +75,27 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Engine.Clone(original, null, false, null);
+            return Engine.Clone(original, null, null);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Engine.Clone(original, null, false, (position, rotation));
+            return Engine.Clone(original, null, (position, rotation));
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
         {
-            return Engine.Clone(original, parent, false, (position, rotation));
+            return Engine.Clone(original, parent, (position, rotation));
         }
 
         public static Object Instantiate(Object original, Transform parent)
         {
-            return Engine.Clone(original, parent, false, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Engine.Clone(original, parent, instantiateInWorldSpace, null);
+            return Engine.Clone(original, parent, null);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
         }
 
         public static Object FindObjectOfType(Type type)

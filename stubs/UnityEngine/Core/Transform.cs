@@ -56,12 +56,6 @@ namespace UnityEngine
             set { eulerAngles = value.eulerAngles; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return Quaternion.Euler(localEulerAngles); }
-            set { localEulerAngles = value.eulerAngles; }
-        }
-
         static Vector3 Multiply(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
