@@ -62,21 +62,22 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return new ValueTweener<float>(target, () => target.color.a, a =>
-            {
-                Color c = target.color;
-                c.a = a;
-                target.color = c;
-            }, endValue, duration, DOTween.AddFloat, DOTween.LerpFloat);
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return new ValueTweener<float>(target, () => target.color.a, a =>
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        // A tween of the alpha of a colour read and written through getColor and setColor.
+        static Tweener Fade(Object target, DOGetter<Color> getColor, DOSetter<Color> setColor, float endValue, float duration)
+        {
+            return new ValueTweener<float>(target, () => getColor().a, a =>
             {
-                Color c = target.color;
+                Color c = getColor();
                 c.a = a;
-                target.color = c;
+                setColor(c);
             }, endValue, duration, DOTween.AddFloat, DOTween.LerpFloat);
         }
 

@@ -18,63 +18,48 @@ namespace HutongGames.PlayMaker
         public abstract object RawValue { get; set; }
     }
 
-    public class FsmBool : NamedVariable
+    // A variable holding one value of type T.
+    public abstract class FsmVariable<T> : NamedVariable
     {
-        public bool Value;
+        public T Value;
 
-        public FsmBool(string name) : base(name)
+        protected FsmVariable(string name, T value) : base(name)
         {
+            Value = value;
         }
 
         public override object RawValue
         {
             get { return Value; }
-            set { Value = (bool)value; }
+            set { Value = (T)value; }
         }
     }
 
-    public class FsmInt : NamedVariable
+    public class FsmBool : FsmVariable<bool>
     {
-        public int Value;
-
-        public FsmInt(string name) : base(name)
+        public FsmBool(string name) : base(name, false)
         {
-        }
-
-        public override object RawValue
-        {
-            get { return Value; }
-            set { Value = (int)value; }
         }
     }
 
-    public class FsmString : NamedVariable
+    public class FsmInt : FsmVariable<int>
     {
-        public string Value = "";
-
-        public FsmString(string name) : base(name)
+        public FsmInt(string name) : base(name, 0)
         {
-        }
-
-        public override object RawValue
-        {
-            get { return Value; }
-            set { Value = (string)value; }
         }
     }
 
-    public class FsmVector3 : NamedVariable
+    public class FsmString : FsmVariable<string>
     {
-        public Vector3 Value;
-
-        public FsmVector3(string name) : base(name)
+        public FsmString(string name) : base(name, "")
         {
         }
+    }
 
-        public override object RawValue
+    public class FsmVector3 : FsmVariable<Vector3>
+    {
+        public FsmVector3(string name) : base(name, Vector3.zero)
         {
-            get { return Value; }
-            set { Value = (Vector3)value; }
         }
     }
 
