@@ -37,6 +37,7 @@ public static class Program
         Report("New Start pressed; map changing: " + GameManager.GetInstance.MapChanging);
 
         Host.RunUntil(() => SceneManager.GetActiveScene().name == "FirstRoom" && !GameManager.GetInstance.MapChanging, 500);
+        ButtonManager.GetInstance.RemoveLockReason("firstStart"); // FirstRoom's opening graph (a PlayMaker asset)
         Report("FirstRoom reached");
 
         ObjectManager objects = ObjectManager.GetInstance;
