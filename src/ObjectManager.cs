@@ -115,7 +115,7 @@ public class ObjectManager : Singleton<ObjectManager>
         }
         if (ButtonManager.GetInstance.isDEOn)
         {
-            OutOfItem();
+            OutOfEvent();
         }
 
 

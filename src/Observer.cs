@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Listed in ObjectManager.Observers; passes an inventory change on to the FSM on its object.
+/// Lists itself in ObjectManager.Observers while enabled; passes an inventory change on to the FSM
+/// on its object.
 /// </summary>
 public class Observer : MonoBehaviour
 {
@@ -10,6 +11,18 @@ public class Observer : MonoBehaviour
     private void Awake()
     {
         myFSM = GetComponent<PlayMakerFSM>();
+    }
+
+    void OnEnable()
+    {
+        if (Singleton<ObjectManager>.GetInstance)
+            Singleton<ObjectManager>.GetInstance.Observers.Add(this);
+    }
+
+    void OnDisable()
+    {
+        if (Singleton<ObjectManager>.GetInstance)
+            Singleton<ObjectManager>.GetInstance.Observers.Remove(this);
     }
 
     public void ItemChange()

@@ -13,6 +13,7 @@ public class Tutorial_ScrollView : MonoBehaviour
     public Tutorial_Button TargetButton;
 
     private List<Tutorial_Button> buttons = new List<Tutorial_Button>();
+    private ItemInfo explainedInfo;   // ButtonClicked로 설명중인 아이템
 
     public void AddItemButton(GameObject item)
     {
@@ -58,14 +59,24 @@ public class Tutorial_ScrollView : MonoBehaviour
     /// </summary>
     public void ButtonClicked(ItemInfo info)
     {
+        explainedInfo = info;
         Singleton<MyDialogueManger>.GetInstance.nowInfo = info;
         Singleton<ObjectManager>.GetInstance.ItemImageOn(info);
         Singleton<MyDialogueManger>.GetInstance.ItemExplain();
     }
 
+    /// <summary>
+    /// Ends the explanation ButtonClicked opened; an image shown since then (a new or mixed item's)
+    /// stays up.
+    /// </summary>
     public void ItemExplainOff()
     {
-        Singleton<ObjectManager>.GetInstance.ItemImageOff();
+        ObjectManager objects = Singleton<ObjectManager>.GetInstance;
+        if (explainedInfo != null && objects.ItemUIImage.sprite == explainedInfo.itemImage)
+        {
+            objects.ItemImageOff();
+        }
+        explainedInfo = null;
     }
 
     /// <summary>

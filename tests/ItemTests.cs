@@ -44,6 +44,9 @@ public class ItemTests : GameTest
         Assert.True(buttons.isDEOn && mark.activeSelf);
         Assert.Equal(new Vector3(2, 3, -9), mark.transform.position);
         Assert.Equal("Talk", mark.GetComponent<SpriteRenderer>().sprite.name);
+        Om.DetectingEvent(new GameObject("Door"));
+        Assert.True(buttons.isDEOn);
+        Assert.False(mark.activeSelf);
         Om.OutOfEvent();
         Assert.False(mark.activeSelf || buttons.isDEOn);
 
@@ -80,11 +83,16 @@ public class ItemTests : GameTest
         Assert.Equal("Nothing more to say about it.", DialogueManager.CurrentLine);
         Assert.Same(Info("키몰드").itemImage, Om.ItemUIImage.sprite);
         DialogueManager.Continue();
+        Om.HaveItemMenu.GetComponentInChildren<Tutorial_Button>().Button_Click();
+        Assert.False(Om.ItemImageSclae.activeSelf);
 
-        PlayMakerFSM door = Build(() => new GameObject("Door", typeof(Observer), typeof(PlayMakerFSM)).GetComponent<PlayMakerFSM>());
-        Om.Observers.Add(door.GetComponent<Observer>());
+        Host.LoadScene("FirstRoom");
+        PlayMakerFSM[] observers = Build(() => new[] { "Door", "Lamp", "Gone" }
+            .Select(n => new GameObject(n, typeof(Observer), typeof(PlayMakerFSM)).GetComponent<PlayMakerFSM>()).ToArray());
+        Object.Destroy(observers[2].gameObject);
+        Host.Frame();
         Om.NotifyItemChange();
-        Assert.Equal(new[] { "ItemChange" }, door.SentEvents);
+        Assert.Equal(new[] { "ItemChange", "ItemChange", "" }, observers.Select(o => string.Join(",", o.SentEvents)));
 
         Assert.True(Om.HaveItemSearch("얼음 열쇠"));
         Om.RemoveItemByString("얼음 열쇠");
@@ -165,8 +173,14 @@ public class ItemTests : GameTest
         Om.AddItem(Prefab(dragged));
         Om.OnInfo = Info(on);
         Om.DragInfo = Info(dragged);
+        Tutorial_Button onButton = Om.HaveItemMenu.GetComponentInChildren<Tutorial_Button>();
+        onButton.Button_Click();
+        onButton.Button_Click();
+        DialogueManager.Continue();
         Om.StartMix();
         Host.Frames(2);
+        Assert.True(Om.ItemImageSclae.activeSelf);
+        Assert.Same(Info(result ?? on).itemImage, Om.ItemUIImage.sprite);
         Assert.Equal(result == null, Sounds.Contains("Error"));
         Assert.Equal(result == null ? new[] { on, dragged } : new[] { result }, Om.HaveItems.Select(i => i.name));
         Assert.Equal(result == null ? "They don't go together." : "You got " + result + ".", DialogueManager.CurrentLine);
