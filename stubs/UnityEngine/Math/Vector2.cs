@@ -40,13 +40,7 @@ namespace UnityEngine
         // Unsigned angle in degrees (0 to 180); 0 when either vector is (nearly) zero.
         public static float Angle(Vector2 from, Vector2 to)
         {
-            float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < 1e-15f)
-            {
-                return 0f;
-            }
-            float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-            return (float)Math.Acos(dot) * Mathf.Rad2Deg;
+            return Vector3.Angle(from, to);
         }
 
         public static Vector2 operator +(Vector2 a, Vector2 b)
