@@ -221,8 +221,6 @@ public class GameManager : Singleton<GameManager>
 
         while (true)
         {
-            Fading = false;
-
             Timer += Time.deltaTime / timeS;
 
             tmp.a = Timer;
@@ -235,6 +233,8 @@ public class GameManager : Singleton<GameManager>
                 tmp.a = 1;
                 fadeSR.color = tmp;
                 FadeImg.color = tmp;
+
+                Fading = false;
 
                 yield break;
             }

@@ -82,7 +82,8 @@ public class KinematicController : MonoBehaviour
 
     /// <summary>
     /// Each GameObject is listed once with the side of its first contact; a repeat contact neither
-    /// adds an entry nor turns its side on again.
+    /// adds an entry nor turns its side on again, but renews the entry so a removal still pending
+    /// for the old one leaves it listed.
     /// </summary>
     public void BDobjAdd(GameObject obj, ActionListener.Dir dir)
     {
@@ -91,6 +92,7 @@ public class KinematicController : MonoBehaviour
         {
             if (myBDObjs[i].Bobj == obj)
             {
+                myBDObjs[i] = new BDObj(obj, myBDObjs[i].BlockDir);
                 objAdd = false;
             }
         }

@@ -405,8 +405,9 @@ public class ObjectManager : Singleton<ObjectManager>
             SaveDataName = "SaveData" + number + ".txt";
             PlayMakerGlobals.Instance.Variables.FindFsmString("SaveDataName").Value = "SaveData" + number + ".txt";
         }
+        // The items held now are dropped first, so the slot's items replace them.
+        ItemClear();
         myFSM.SendEvent("LoadData");
-        // Runs after the FSM load event and appends to HaveItems without clearing it first.
         LoadHaveItemData();
     }
     public IEnumerable LoadDatas(string number)

@@ -110,7 +110,8 @@ public class RGBRoomChecker : SLobject
             }
             this.addedRGBPattern[this.addedRGBPatternTop] = num;
         }
-        if (this.CheckInputNumbers())
+        // Only a full window is checked, so unfilled slots (0, red) never count as input.
+        if (this.addedRGBPatternTop == this.addedRGBPattern.Length - 1 && this.CheckInputNumbers())
         {
             base.StartCoroutine(this.WaitForFade());
         }

@@ -129,11 +129,16 @@ public class SlotContents : MonoBehaviour
         // Both symbols animate to each other's pose, then snap back. The actual swap exchanges
         // their data, so the reel positions never change.
         yield return aTween.WaitForCompletion();
-        // The tweens were kept alive with SetAutoKill(false) so they can be rewound here.
+        // The tweens were kept alive with SetAutoKill(false) so they can be rewound here, then
+        // killed.
         aTween.Rewind(true);
         bTween.Rewind(true);
         arTween.Rewind(true);
         brTween.Rewind(true);
+        aTween.Kill();
+        bTween.Kill();
+        arTween.Kill();
+        brTween.Kill();
         this.Swap(toS);
         base.GetComponent<BoxCollider2D>().enabled = true;
         toS.GetComponent<BoxCollider2D>().enabled = true;

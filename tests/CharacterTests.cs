@@ -123,7 +123,12 @@ public class CharacterTests : GameTest
         lower.transform.position = new Vector3(-9, 0, 0);
         Host.Frame();
         Assert.True(kc.BlockR);
-        Host.Frame();
+        // Back in contact before the delayed removal runs: the body stays frozen.
+        lower.transform.position = new Vector3(0.9f, -0.6f, 0);
+        Host.Frames(2);
+        Assert.True(kc.BlockR && kc.BodyRB.isKinematic);
+        lower.transform.position = new Vector3(-9, 0, 0);
+        Host.Frames(2);
         Assert.False(kc.BlockR || kc.BodyRB.isKinematic);
         Assert.Empty(kc.myBDObjs);
     }

@@ -75,7 +75,7 @@ public class FlowTests : GameTest
         objects.LoadData("3");
         Assert.Equal("SaveData3.txt", Globals.FindFsmString("SaveDataName").Value);
         Assert.Equal(new[] { "LoadData", "LoadData" }, objects.myFSM.SentEvents);
-        Assert.Equal(new[] { "새알", "키몰드" }, objects.HaveItems.Select(i => i.name));
+        Assert.Equal(new[] { "키몰드" }, objects.HaveItems.Select(i => i.name));
         Assert.True(Globals.FindFsmBool("Have키몰드").Value);
 
         Globals.FindFsmString("SaveSceneName").Value = "FirstRoom";

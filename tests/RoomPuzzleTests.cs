@@ -71,8 +71,10 @@ public class RoomPuzzleTests : GameTest
     public void RGBWindowSlidesOnceFullAndValuesOfTenMatchTheirColour()
     {
         LoadIntro();
+        ES2.Save(new[] { 11, 2, 12, 10 }, Key("RGB", "solutionRGBPattern"));
         var room = MakeRGB(10, 11, 2, 12);
-        string[] input = Enumerable.Repeat("R", 5).Concat(room.solutionRGBPattern.Select(v => RGB[v % 10])).ToArray();
+        // The first three inputs match the solution's start; the empty last slot must not count as red.
+        string[] input = { "G", "B", "B", "G", "B", "B", "R" };
         foreach (string c in input.Take(input.Length - 1)) room.RGBAdd(c);
         Assert.Empty(room.myFSM.SentEvents);
         room.RGBAdd(input.Last());
