@@ -101,8 +101,8 @@ public class ActionListener : MonoBehaviour
 
     void OnEnable()
     {
-        if (Singleton<ObjectManager>.GetInstance)
-            Singleton<ObjectManager>.GetInstance.AddActionListener(this);
+        if (ObjectManager.GetInstance)
+            ObjectManager.GetInstance.AddActionListener(this);
     }
 
     void OnDisable()
@@ -298,7 +298,7 @@ public class ActionListener : MonoBehaviour
         // The spawned probe travels the same path at the same speed and marks arrival; it is
         // destroyed whenever the move ends.
         GameObject Rimshi =
-            Instantiate(Singleton<ObjectManager>.GetInstance.illusionCollider, transform.position, transform.rotation) as
+            Instantiate(ObjectManager.GetInstance.illusionCollider, transform.position, transform.rotation) as
                 GameObject;
         // Only an exactly horizontal move tests x; anything else, including diagonal, tests y for
         // arrival.
@@ -474,6 +474,6 @@ public class ActionListener : MonoBehaviour
 
     public void StepSoundPlay()
     {
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("Step");
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("Step");
     }
 }

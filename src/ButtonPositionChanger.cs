@@ -78,7 +78,7 @@ public class ButtonPositionChanger : MonoBehaviour,IPointerUpHandler,IPointerDow
                 }
             }
 
-            Singleton<ButtonManager>.GetInstance.SetButtonPosition(Abutton,normalized);
+            ButtonManager.GetInstance.SetButtonPosition(Abutton,normalized);
 
             yield return null;
         }

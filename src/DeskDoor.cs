@@ -39,11 +39,11 @@ public class DeskDoor : MonoBehaviour
         {
             if (isSpecificDoor)
             {
-                Singleton<SoundManager>.GetInstance.RegionSoundFSM.SendEvent(DoorSound);
+                SoundManager.GetInstance.RegionSoundFSM.SendEvent(DoorSound);
             }
             else
             {
-                Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent(DoorSound);
+                SoundManager.GetInstance.PublicSoundFSM.SendEvent(DoorSound);
             }
         }
 

@@ -81,7 +81,7 @@ public class DownButton : MonoBehaviour {
         // restored.
         if (isLockBuyConversation)
         {
-            if (!Singleton<MyDialogueManger>.GetInstance.Convering)
+            if (!MyDialogueManger.GetInstance.Convering)
             {
                 NextLevel();
             }
@@ -101,13 +101,13 @@ public class DownButton : MonoBehaviour {
             // 구분할 필요가있다.
             if (isSpecficSound)
             {
-                Singleton<SoundManager>.GetInstance.RegionSoundFSM.SendEvent(SoundName);
+                SoundManager.GetInstance.RegionSoundFSM.SendEvent(SoundName);
 
 
             }
             else
             {
-                Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent(SoundName);
+                SoundManager.GetInstance.PublicSoundFSM.SendEvent(SoundName);
 
 
             }

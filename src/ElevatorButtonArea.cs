@@ -43,14 +43,14 @@ public class ElevatorButtonArea : SLobject
 
     public void SaveButton(string buttonName)
     {
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("ClickOn");
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("ClickOn");
         // buttonName must be a key in the dictionary, or this lookup throws.
         myButtonNumber = myFrame.badgeNameToNumDictionay.Value[buttonName];
         this.easySave(myButtonNumber, "myButtonNumber");
         // The per-button flag is written only once into the current save file.
-        if (!ES2.Exists(Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=ArcadeRoom.set" + buttonName))
+        if (!ES2.Exists(ObjectManager.GetInstance.currentDataName + "?tag=ArcadeRoom.set" + buttonName))
         {
-            ES2.Save(true, Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=ArcadeRoom.set" + buttonName);
+            ES2.Save(true, ObjectManager.GetInstance.currentDataName + "?tag=ArcadeRoom.set" + buttonName);
         }
        
         SetOnButton();
@@ -58,7 +58,7 @@ public class ElevatorButtonArea : SLobject
     public void TouchReact()
     {
         // Holding a badge starts adding a button. Anything else goes to the hall.
-        if (Singleton<ObjectManager>.GetInstance.TargetItemTag() == "Badge")
+        if (ObjectManager.GetInstance.TargetItemTag() == "Badge")
         {
             myFSM.SendEvent("AddButton");
         }

@@ -22,13 +22,13 @@ public class EndingCut : MonoBehaviour
 
     void Start ()
     {
-        playerTrf = Singleton<GameManager>.GetInstance.Player.transform;
-        cameraTrf = Singleton<GameManager>.GetInstance.CameraTrf; 
+        playerTrf = GameManager.GetInstance.Player.transform;
+        cameraTrf = GameManager.GetInstance.CameraTrf; 
     }
 
     public void OnAni()
     {
-        playerAni = Singleton<GameManager>.GetInstance.Player.GetComponent<PlayerAction>().myAni;
+        playerAni = GameManager.GetInstance.Player.GetComponent<PlayerAction>().myAni;
         playerAni.enabled = true;
         playerAni.Play("FrontWalk");
         playerAni.speed = WalkSpeed;
@@ -110,7 +110,7 @@ public class EndingCut : MonoBehaviour
     IEnumerator DoEnd()
     {
         // Fades the fade image's alpha to 1, linearly.
-        var WhiteFadeTween = Singleton<GameManager>.GetInstance.FadeImg.DOFade(1, whiteFadeDur).SetEase(Ease.Linear);
+        var WhiteFadeTween = GameManager.GetInstance.FadeImg.DOFade(1, whiteFadeDur).SetEase(Ease.Linear);
         yield break;
     }
 }

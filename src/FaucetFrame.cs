@@ -31,12 +31,12 @@ public class FaucetFrame : SLobject {
         Wait();
         if (WaterOn)
         {
-            Singleton<SoundManager>.GetInstance.RegionSoundFSM.SendEvent("WaterOn");
+            SoundManager.GetInstance.RegionSoundFSM.SendEvent("WaterOn");
         }
     }
 
     void OnDisable() {
-        Singleton<SoundManager>.GetInstance.RegionSoundFSM.SendEvent("WaterOff");
+        SoundManager.GetInstance.RegionSoundFSM.SendEvent("WaterOff");
     }
 
     /// <summary>
@@ -64,7 +64,7 @@ public class FaucetFrame : SLobject {
     {
         // Only acts when the selected inventory item is named "키몰드"; a null selection is skipped
         // first.
-        if (Singleton<ObjectManager>.GetInstance.TargetItem != null && Singleton<ObjectManager>.GetInstance.TargetItem.name == "키몰드")
+        if (ObjectManager.GetInstance.TargetItem != null && ObjectManager.GetInstance.TargetItem.name == "키몰드")
         {
             KeyMoldClick();
         }
@@ -113,7 +113,7 @@ public class FaucetFrame : SLobject {
     public void ButtonDown()
     {
         WaterOn = true;
-        Singleton<SoundManager>.GetInstance.RegionSoundFSM.SendEvent("WaterOn");
+        SoundManager.GetInstance.RegionSoundFSM.SendEvent("WaterOn");
         Button.sprite = DownButton;
         WaterAni.SetActive(true);
         WaterBottomAni.SetActive(true);
@@ -121,7 +121,7 @@ public class FaucetFrame : SLobject {
     public void ButtonUp()
     {
         WaterOn = false;
-        Singleton<SoundManager>.GetInstance.RegionSoundFSM.SendEvent("WaterOff");
+        SoundManager.GetInstance.RegionSoundFSM.SendEvent("WaterOff");
         Button.sprite = UpButton;
         WaterAni.SetActive(false);
         WaterBottomAni.SetActive(false);
@@ -142,11 +142,11 @@ public class FaucetFrame : SLobject {
                 Wait();
                 if (isMoldWet)
                 {
-                    Singleton<ObjectManager>.GetInstance.RemoveItemByString("키몰드");
+                    ObjectManager.GetInstance.RemoveItemByString("키몰드");
                     // Save happens between removing the empty mold and granting the filled one;
                     // isMoldWet is never reset here, so every later drag also swaps.
                     this.SaveToCurrent(true, "FirstRoom.GetWaterKeyMold");
-                    Singleton<ObjectManager>.GetInstance.GetItemS("물이 찬 키몰드");
+                    ObjectManager.GetInstance.GetItemS("물이 찬 키몰드");
                 }
                 yield break;
             }
@@ -155,9 +155,9 @@ public class FaucetFrame : SLobject {
                 Wait();
                 if (isMoldWet)
                 {
-                    Singleton<ObjectManager>.GetInstance.RemoveItemByString("키몰드");
+                    ObjectManager.GetInstance.RemoveItemByString("키몰드");
                     this.SaveToCurrent(true, "FirstRoom.GetWaterKeyMold");
-                    Singleton<ObjectManager>.GetInstance.GetItemS("물이 찬 키몰드");
+                    ObjectManager.GetInstance.GetItemS("물이 찬 키몰드");
                 }
                 yield break;
             }

@@ -10,7 +10,7 @@ public class Flowers : MonoBehaviour
     public void SetFlowerInfos(Sprite[] sprites)
     {
         SetFlowerInfosWithOutSound(sprites);
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("Flower");
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("Flower");
     }
 
     public void SetFlowerInfosWithOutSound(Sprite[] sprites)

@@ -66,8 +66,8 @@ public class FrameJackPot : SLobject
     {
         if (!this.isSpining)
         {
-            Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("EventBeep");
-            base.StartCoroutine(this.Rotate());
+            SoundManager.GetInstance.PublicSoundFSM.SendEvent("EventBeep");
+            StartCoroutine(this.Rotate());
         }
     }
 
@@ -82,10 +82,10 @@ public class FrameJackPot : SLobject
             // Reel i moves (FirstRotate + GapRotate*i)*5 + rValue steps. With the defaults 3, 1
             // and 1, the reels move 16, 21, 26 and so on. Multiples of 5 leave the centre
             // unchanged, so every reel lands rValue positions on.
-            base.StartCoroutine(this.myLines[i].Rotate((this.FirstRotate + this.GapRotate * i) * 5 + this.rValue));
+            StartCoroutine(this.myLines[i].Rotate((this.FirstRotate + this.GapRotate * i) * 5 + this.rValue));
         }
         int j = this.myLines.Length - 1;
-        yield return base.StartCoroutine(this.myLines[j].Rotate((this.FirstRotate + this.GapRotate * j) * 5 + this.rValue));
+        yield return StartCoroutine(this.myLines[j].Rotate((this.FirstRotate + this.GapRotate * j) * 5 + this.rValue));
         this.SaveCenterData();
         bool isJack = this.CheckCenter();
         // Set before Blank so the FSM can clear it to end the wait.
@@ -95,7 +95,7 @@ public class FrameJackPot : SLobject
             // The centre symbol number is looked up in SolutionNumbers_Bird7, and that 1-based
             // value picks the colour. The fade time is blankN*0.2 seconds.
             this.InnerFrameRender.DOColor(this.myVendingMachine.colorNumbers[this.myVendingMachine.SolutionNumbers_Bird7[this.myLines[0].myContents[this.myLines[0].centerInt].number] - 1], (float)this.blankN * 0.2f);
-            yield return base.StartCoroutine(this.Blank(this.blankN));
+            yield return StartCoroutine(this.Blank(this.blankN));
         }
         this.isSpining = false;
         this.exitButton.enabled = true;
@@ -152,16 +152,16 @@ public class FrameJackPot : SLobject
             array[i] = this.myLines[i].centerInt;
         }
         // Saved under the per-save-file tag, so the Fixer view can read the same centres.
-        ES2.Save<int>(array, Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
+        ES2.Save<int>(array, ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
     }
 
     public void LoadCenterData()
     {
-        if (ES2.Exists(Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=" + this.saveArrayName))
+        if (ES2.Exists(ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName))
         {
             // The loaded array must hold at least myLines.Length entries.
             int[] array = new int[this.myLines.Length];
-            array = ES2.LoadArray<int>(Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
+            array = ES2.LoadArray<int>(ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
             for (int i = 0; i < this.myLines.Length; i++)
             {
                 this.myLines[i].centerInt = array[i];

@@ -179,7 +179,7 @@ public class FrameRacePiece : MonoBehaviour {
                         tmpTile.SetEat();
                         eatAlreadys.Add(tmpTile);
                         myFrame.instHeart(myTRF);
-                        Singleton<SoundManager>.GetInstance.RegionSoundFSM.SendEvent(AnimalName);
+                        SoundManager.GetInstance.RegionSoundFSM.SendEvent(AnimalName);
                     }
 
                     myPosi.plus(myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus);

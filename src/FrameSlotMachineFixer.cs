@@ -84,7 +84,7 @@ public class FrameSlotMachineFixer : SLobject
     public bool itemCompare()
     {
         bool result = false;
-        if (Singleton<ObjectManager>.GetInstance.TargetItemName() == "십자드라이버")
+        if (ObjectManager.GetInstance.TargetItemName() == "십자드라이버")
         {
             result = true;
         }

@@ -20,7 +20,7 @@ public class ItemInfo : MonoBehaviour
     {
         if (other == mixWith)
         {
-            Singleton<ObjectManager>.GetInstance.MixItemAdd(mixResult);
+            ObjectManager.GetInstance.MixItemAdd(mixResult);
             return false;
         }
         return true;

@@ -22,7 +22,7 @@ public class JackPotLine : MonoBehaviour
         this.LoadCardData();
         // Symbols are reassigned only when a swapped order has been saved. Otherwise the scene
         // order stays.
-        if (ES2.Exists(Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=FrameSlotMachine." + base.name))
+        if (ES2.Exists(ObjectManager.GetInstance.currentDataName + "?tag=FrameSlotMachine." + name))
         {
             this.SetCardDatas();
         }
@@ -38,7 +38,7 @@ public class JackPotLine : MonoBehaviour
 
     public void DoRotate(int PlusValue)
     {
-        base.StartCoroutine(this.Rotate(PlusValue));
+        StartCoroutine(this.Rotate(PlusValue));
     }
 
     public void SetCenterPosi(int cen)
@@ -105,7 +105,7 @@ public class JackPotLine : MonoBehaviour
             num = this.myContents.Length + num;
         }
         this.SetCenterPosi(num);
-        Singleton<SoundManager>.GetInstance.RegionSoundFSM.SendEvent("DalGak");
+        SoundManager.GetInstance.RegionSoundFSM.SendEvent("DalGak");
         yield break;
     }
 
@@ -117,14 +117,14 @@ public class JackPotLine : MonoBehaviour
         {
             this.contentNumbers[i] = this.myContents[i].number;
         }
-        ES2.Save<int>(this.contentNumbers, Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=FrameSlotMachine." + base.name);
+        ES2.Save<int>(this.contentNumbers, ObjectManager.GetInstance.currentDataName + "?tag=FrameSlotMachine." + name);
     }
 
     public void LoadCardData()
     {
-        if (ES2.Exists(Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=FrameSlotMachine." + base.name))
+        if (ES2.Exists(ObjectManager.GetInstance.currentDataName + "?tag=FrameSlotMachine." + name))
         {
-            this.contentNumbers = ES2.LoadArray<int>(Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=FrameSlotMachine." + base.name);
+            this.contentNumbers = ES2.LoadArray<int>(ObjectManager.GetInstance.currentDataName + "?tag=FrameSlotMachine." + name);
         }
     }
 }

@@ -89,8 +89,8 @@ public class MenuController : SLobject
     /// </summary>
     private void Awake()
     {
-        Singleton<ObjectManager>.GetInstance.ad_ID = android_ad_id;
-        Advertisement.Initialize(Singleton<ObjectManager>.GetInstance.ad_ID, Singleton<ObjectManager>.GetInstance.isTestMode);
+        ObjectManager.GetInstance.ad_ID = android_ad_id;
+        Advertisement.Initialize(ObjectManager.GetInstance.ad_ID, ObjectManager.GetInstance.isTestMode);
     }
     private void Start()
     {
@@ -127,33 +127,33 @@ public class MenuController : SLobject
     /// </summary>
     public void SettingMenuPanelOn()
     {
-        Singleton<ObjectManager>.GetInstance.AutoSave();
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("Tap");
+        ObjectManager.GetInstance.AutoSave();
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("Tap");
         ItemMenuPannel.SetActive(false);
 
         settingMenuPanel.SetActive(true);
 
         MenuCover.SetActive(true);
 
-        Singleton<ButtonManager>.GetInstance.AddLockReason("MenuOn");
+        ButtonManager.GetInstance.AddLockReason("MenuOn");
 
         // Initialises ads again if none is ready, so a watch request from the menu can still
         // succeed.
         if(!Advertisement.IsReady())
         {
-            Advertisement.Initialize(Singleton<ObjectManager>.GetInstance.ad_ID, Singleton<ObjectManager>.GetInstance.isTestMode);
+            Advertisement.Initialize(ObjectManager.GetInstance.ad_ID, ObjectManager.GetInstance.isTestMode);
         }
     }
     public void SettingMenuPanelOff()
     {
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("Tap");
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("Tap");
         ItemMenuPannel.SetActive(true);
 
         settingMenuPanel.SetActive(false);
 
         MenuCover.SetActive(false);
 
-        Singleton<ButtonManager>.GetInstance.RemoveLockReason("MenuOn");
+        ButtonManager.GetInstance.RemoveLockReason("MenuOn");
     }
 
     #region hint
@@ -166,9 +166,9 @@ public class MenuController : SLobject
 
         // With map touch off the buttons are normally hidden, so they are shown while being moved
         // and hidden again on close.
-        if (!Singleton<ButtonManager>.GetInstance.MapTouchOn)
+        if (!ButtonManager.GetInstance.MapTouchOn)
         {
-            Singleton<ButtonManager>.GetInstance.ButtonAppear();
+            ButtonManager.GetInstance.ButtonAppear();
         }
 
         ButtonDragOn();
@@ -176,16 +176,16 @@ public class MenuController : SLobject
 
     public void ButtonInterfaceOff()
     {
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("InveClose");
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("InveClose");
 
         onPannel = null;
 
         ButtonSettingPanel.SetActive(false);
         ButtonsPanel.SetActive(true);
 
-        if (!Singleton<ButtonManager>.GetInstance.MapTouchOn)
+        if (!ButtonManager.GetInstance.MapTouchOn)
         {
-            Singleton<ButtonManager>.GetInstance.HideButton();
+            ButtonManager.GetInstance.HideButton();
         }
 
         ButtonDragOff();
@@ -201,15 +201,15 @@ public class MenuController : SLobject
         {
             isButtonDragOn = true;
 
-            Singleton<ButtonManager>.GetInstance.AButtonDragButton.SetActive(true);
+            ButtonManager.GetInstance.AButtonDragButton.SetActive(true);
             // The joystick handle is shown only for a fixed joystick, but ButtonDragOff always
             // hides it.
-            if (!Singleton<ButtonManager>.GetInstance.isDynamic)
+            if (!ButtonManager.GetInstance.isDynamic)
             {
-                Singleton<ButtonManager>.GetInstance.myJoyDragButton.SetActive(true);
+                ButtonManager.GetInstance.myJoyDragButton.SetActive(true);
             }
-            Singleton<ButtonManager>.GetInstance.myJoy.enabled = false;
-            Singleton<ButtonManager>.GetInstance.AButton.enabled = false;
+            ButtonManager.GetInstance.myJoy.enabled = false;
+            ButtonManager.GetInstance.AButton.enabled = false;
         }
     }
     public void ButtonDragOff()
@@ -218,10 +218,10 @@ public class MenuController : SLobject
         {
             isButtonDragOn = false;
 
-            Singleton<ButtonManager>.GetInstance.AButtonDragButton.SetActive(false);
-            Singleton<ButtonManager>.GetInstance.myJoyDragButton.SetActive(false);
-            Singleton<ButtonManager>.GetInstance.myJoy.enabled = true;
-            Singleton<ButtonManager>.GetInstance.AButton.enabled = true;
+            ButtonManager.GetInstance.AButtonDragButton.SetActive(false);
+            ButtonManager.GetInstance.myJoyDragButton.SetActive(false);
+            ButtonManager.GetInstance.myJoy.enabled = true;
+            ButtonManager.GetInstance.AButton.enabled = true;
         }
     }
 
@@ -232,7 +232,7 @@ public class MenuController : SLobject
     }
     public void HintInterfaceOff()
     {
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("InveClose");
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("InveClose");
         hintCoverPannel.SetActive(false);
         hintExplainPannel.SetActive(false);
         ButtonsPanel.SetActive(true);
@@ -330,7 +330,7 @@ public class MenuController : SLobject
                 detTrue = false;
                 // Progress flags live in the current save file under the hint's saveDataName tag;
                 // a missing tag counts as not done.
-                addr = Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=" + hintDatabase[i].saveDataName;
+                addr = ObjectManager.GetInstance.currentDataName + "?tag=" + hintDatabase[i].saveDataName;
                 if (ES2.Exists(addr))
                 {
                     detTrue = ES2.Load<bool>(addr);
@@ -356,7 +356,7 @@ public class MenuController : SLobject
             for (int i = nowMultipleHintNumber; i < multipleHintDatabase.Length; i++)
             {
                 detTrue = false;
-                addr = Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=" + multipleHintDatabase[i].multipleSaveDataName;
+                addr = ObjectManager.GetInstance.currentDataName + "?tag=" + multipleHintDatabase[i].multipleSaveDataName;
                 if (ES2.Exists(addr))
                 {
                     detTrue = ES2.Load<bool>(addr);
@@ -384,7 +384,7 @@ public class MenuController : SLobject
         {
             print("seq: " + i);
             bool detTrue = false;
-            string addr = Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=" + hintDatabase[i].saveDataName;
+            string addr = ObjectManager.GetInstance.currentDataName + "?tag=" + hintDatabase[i].saveDataName;
             if (ES2.Exists(addr))
             {
                 detTrue = ES2.Load<bool>(addr);
@@ -443,7 +443,7 @@ public class MenuController : SLobject
     /// </summary>
     public void PageUp()
     {
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("Tap");
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("Tap");
         if (isMultiplePage)
         {
             SetPage(forMultiplePageValue, pageNumber += 1);
@@ -453,7 +453,7 @@ public class MenuController : SLobject
     }
     public void PageDown()
     {
-        Singleton<SoundManager>.GetInstance.PublicSoundFSM.SendEvent("Tap");
+        SoundManager.GetInstance.PublicSoundFSM.SendEvent("Tap");
         if (isMultiplePage)
         {
             SetPage(forMultiplePageValue, pageNumber -= 1);

@@ -15,14 +15,14 @@ public class Observer : MonoBehaviour
 
     void OnEnable()
     {
-        if (Singleton<ObjectManager>.GetInstance)
-            Singleton<ObjectManager>.GetInstance.Observers.Add(this);
+        if (ObjectManager.GetInstance)
+            ObjectManager.GetInstance.Observers.Add(this);
     }
 
     void OnDisable()
     {
-        if (Singleton<ObjectManager>.GetInstance)
-            Singleton<ObjectManager>.GetInstance.Observers.Remove(this);
+        if (ObjectManager.GetInstance)
+            ObjectManager.GetInstance.Observers.Remove(this);
     }
 
     public void ItemChange()

@@ -27,12 +27,12 @@ public class PlaceItem : SLobject
     private void SaveState()
     {
         // Any other object name falls through both branches and saves nothing.
-        if (base.name == "OnUpperItem")
+        if (name == "OnUpperItem")
         {
             this.myFsm.FsmVariables.FindFsmBool("RefriUpperItemOn").Value = this.isItemOn;
             this.myFsm.FsmVariables.FindFsmString("UpperItemName").Value = this.onItemName;
         }
-        else if (base.name == "OnLowerItem")
+        else if (name == "OnLowerItem")
         {
             this.myFsm.FsmVariables.FindFsmBool("RefriLowerItemOn").Value = this.isItemOn;
             this.myFsm.FsmVariables.FindFsmString("LowerItemName").Value = this.onItemName;
@@ -44,7 +44,7 @@ public class PlaceItem : SLobject
         // With no stored item the slot stays as it is; init does nothing when the flag is false.
         bool b = false;
         string itemName = string.Empty;
-        if (base.name == "OnUpperItem")
+        if (name == "OnUpperItem")
         {
             b = this.myFsm.FsmVariables.FindFsmBool("RefriUpperItemOn").Value;
             if (b)
@@ -52,7 +52,7 @@ public class PlaceItem : SLobject
                 itemName = this.myFsm.FsmVariables.FindFsmString("UpperItemName").Value;
             }
         }
-        else if (base.name == "OnLowerItem")
+        else if (name == "OnLowerItem")
         {
             b = this.myFsm.FsmVariables.FindFsmBool("RefriLowerItemOn").Value;
             if (b)
@@ -85,9 +85,9 @@ public class PlaceItem : SLobject
         {
             this.GetItem();
         }
-        else if (Singleton<ObjectManager>.GetInstance.TargetItem && Singleton<ObjectManager>.GetInstance.TargetItem.name != "곧 부화하는 새알")
+        else if (ObjectManager.GetInstance.TargetItem && ObjectManager.GetInstance.TargetItem.name != "곧 부화하는 새알")
         {
-            this.SetItem(Singleton<ObjectManager>.GetInstance.TargetItem.name);
+            this.SetItem(ObjectManager.GetInstance.TargetItem.name);
         }
     }
 
@@ -95,11 +95,11 @@ public class PlaceItem : SLobject
     {
         // The item leaves the inventory before it is shown here, so loading a saved slot also
         // calls RemoveItemByString for an item that may already be gone.
-        Singleton<ObjectManager>.GetInstance.RemoveItemByString(ItemName);
+        ObjectManager.GetInstance.RemoveItemByString(ItemName);
         this.isItemOn = true;
         this.onItemName = ItemName;
         GameObject gameObject = Resources.Load("Prefab/" + ItemName) as GameObject;
-        base.GetComponent<BoxCollider2D>().enabled = true;
+        GetComponent<BoxCollider2D>().enabled = true;
         this.Seen.GetComponent<SpriteRenderer>().enabled = true;
         this.Seen.GetComponent<SpriteRenderer>().sprite = gameObject.GetComponent<SpriteRenderer>().sprite;
         // Sprites imported at 1 pixel per unit are scaled down by 100 to match the size of sprites
@@ -138,7 +138,7 @@ public class PlaceItem : SLobject
         }
         this.isItemOn = false;
         // The item goes back to the inventory under its stored name before that name is cleared.
-        Singleton<ObjectManager>.GetInstance.GetItemS(this.onItemName);
+        ObjectManager.GetInstance.GetItemS(this.onItemName);
         this.Seen.GetComponent<SpriteRenderer>().enabled = false;
         this.onItemName = string.Empty;
         this.SaveState();

@@ -52,14 +52,14 @@ public class Pollens : MonoBehaviour
         {
             flower2 = new GameObject();
         }
-        flower2.transform.parent = base.gameObject.transform;
+        flower2.transform.parent = transform;
         flower2.SetActive(true);
         flower2.transform.localPosition = new Vector3(0f, 0f, 0f);
     }
 
     public string SeedColor()
     {
-        string text = Singleton<ObjectManager>.GetInstance.TargetItemName();
+        string text = ObjectManager.GetInstance.TargetItemName();
         if (text == "빨간 씨앗")
         {
             return "Red";

@@ -113,7 +113,7 @@ public class RGBRoomChecker : SLobject
         // Only a full window is checked, so unfilled slots (0, red) never count as input.
         if (this.addedRGBPatternTop == this.addedRGBPattern.Length - 1 && this.CheckInputNumbers())
         {
-            base.StartCoroutine(this.WaitForFade());
+            StartCoroutine(this.WaitForFade());
         }
         // Input is saved after the check, so the stored sequence includes the entry that solved
         // it.
@@ -146,12 +146,12 @@ public class RGBRoomChecker : SLobject
 
     public void WaitForRGBAdd(string addC)
     {
-        base.StartCoroutine(this.WaitForRGBAddC(addC));
+        StartCoroutine(this.WaitForRGBAddC(addC));
     }
 
     public IEnumerator WaitForRGBAddC(string addC)
     {
-        while (Singleton<GameManager>.GetInstance.MapChanging)
+        while (GameManager.GetInstance.MapChanging)
         {
             yield return null;
         }
@@ -169,16 +169,16 @@ public class RGBRoomChecker : SLobject
 
     public IEnumerator WaitForFade()
     {
-        Singleton<ButtonManager>.GetInstance.LockMapTouch();
+        ButtonManager.GetInstance.LockMapTouch();
         // The reason is recorded so other code can see why touch is locked. It is removed before
         // unlocking.
-        Singleton<ButtonManager>.GetInstance.lockingReasons.Add("WaitForFading");
-        while (Singleton<GameManager>.GetInstance.Fading)
+        ButtonManager.GetInstance.lockingReasons.Add("WaitForFading");
+        while (GameManager.GetInstance.Fading)
         {
             yield return null;
         }
-        Singleton<ButtonManager>.GetInstance.lockingReasons.Remove("WaitForFading");
-        Singleton<ButtonManager>.GetInstance.UnLockMapTouch();
+        ButtonManager.GetInstance.lockingReasons.Remove("WaitForFading");
+        ButtonManager.GetInstance.UnLockMapTouch();
         this.myFSM.SendEvent("Solving");
         yield break;
     }

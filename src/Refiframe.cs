@@ -68,8 +68,8 @@ public class Refiframe : MonoBehaviour
             this.EggEvent = false;
             this.EggEventUI.SetActive(true);
             // The UI is re-parented under GameManager so it stays visible outside this frame.
-            this.EggEventUI.transform.parent = Singleton<GameManager>.GetInstance.gameObject.transform;
-            Singleton<ButtonManager>.GetInstance.SetRectPosi(component.myRectTrf, new Vector2(0.5f, 0.85f));
+            this.EggEventUI.transform.parent = GameManager.GetInstance.transform;
+            ButtonManager.GetInstance.SetRectPosi(component.myRectTrf, new Vector2(0.5f, 0.85f));
             component.myRectTrf.localScale = Vector3.one;
         }
     }

@@ -16,7 +16,7 @@ public class SLobject : MonoBehaviour
 
     string CurrentPath(string key)
     {
-        return Singleton<ObjectManager>.GetInstance.currentDataName + "?tag=" + key;
+        return ObjectManager.GetInstance.currentDataName + "?tag=" + key;
     }
 
     public void easySave<T>(T value, string id)

@@ -28,17 +28,17 @@ public class SlotContents : MonoBehaviour
 
     private void Start()
     {
-        this.myTr = base.gameObject.transform;
+        this.myTr = transform;
     }
 
     public void SetContentData(int i)
     {
         this.number = i;
         this.name = this.myFrame.ContentDB[i].name;
-        base.GetComponent<SpriteRenderer>().sprite = this.myFrame.ContentDB[i].Visual;
-        if (base.GetComponent<Animator>())
+        GetComponent<SpriteRenderer>().sprite = this.myFrame.ContentDB[i].Visual;
+        if (GetComponent<Animator>())
         {
-            base.GetComponent<Animator>().runtimeAnimatorController = this.myFrame.ContentDB[i].myController;
+            GetComponent<Animator>().runtimeAnimatorController = this.myFrame.ContentDB[i].myController;
         }
     }
 
@@ -55,19 +55,19 @@ public class SlotContents : MonoBehaviour
 
     private void OnMouseDown()
     {
-        base.StartCoroutine(this.dragging());
+        StartCoroutine(this.dragging());
     }
 
     private IEnumerator dragging()
     {
-        base.GetComponent<BoxCollider2D>().enabled = false;
+        GetComponent<BoxCollider2D>().enabled = false;
         this.myFixerFrame.illusion.gameObject.SetActive(true);
-        this.myFixerFrame.illusion.sprite = base.GetComponent<SpriteRenderer>().sprite;
+        this.myFixerFrame.illusion.sprite = GetComponent<SpriteRenderer>().sprite;
         Collider2D tmpC = null;
         for (;;)
         {
             Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            vector.z = base.transform.position.z;
+            vector.z = transform.position.z;
             RaycastHit2D hit = Physics2D.Raycast(vector, Vector2.zero);
             if (hit.collider == null)
             {
@@ -94,11 +94,11 @@ public class SlotContents : MonoBehaviour
             if (Input.GetMouseButtonUp(0))
             {
                 this.myFixerFrame.illusion.gameObject.SetActive(false);
-                base.GetComponent<BoxCollider2D>().enabled = true;
+                GetComponent<BoxCollider2D>().enabled = true;
                 // Only colliders tagged "Bullet" are swap targets. A drop elsewhere just cancels.
                 if (hit.collider != null && hit.collider.tag == "Bullet")
                 {
-                    base.StartCoroutine(this.swapping(hit.collider.GetComponent<SlotContents>()));
+                    StartCoroutine(this.swapping(hit.collider.GetComponent<SlotContents>()));
                 }
                 if (tmpC && tmpC.tag.Equals("Bullet"))
                 {
@@ -115,7 +115,7 @@ public class SlotContents : MonoBehaviour
     private IEnumerator swapping(SlotContents toS)
     {
         this.myFixerFrame.Lock();
-        base.GetComponent<BoxCollider2D>().enabled = false;
+        GetComponent<BoxCollider2D>().enabled = false;
         toS.GetComponent<BoxCollider2D>().enabled = false;
         this.isSwapping = true;
         toS.isSwapping = true;
@@ -140,7 +140,7 @@ public class SlotContents : MonoBehaviour
         arTween.Kill();
         brTween.Kill();
         this.Swap(toS);
-        base.GetComponent<BoxCollider2D>().enabled = true;
+        GetComponent<BoxCollider2D>().enabled = true;
         toS.GetComponent<BoxCollider2D>().enabled = true;
         this.isSwapping = false;
         toS.isSwapping = false;

@@ -11,7 +11,7 @@ public class SnowFadeOnOffer : MonoBehaviour
     public void SetOnFadeMode()
     {
         // Parented to the camera at z 5 so it covers the view as the camera moves.
-        this.transform.parent = Singleton<GameManager>.GetInstance.CameraTrf;
+        this.transform.parent = GameManager.GetInstance.CameraTrf;
         this.transform.localPosition = new Vector3(0, 0, 5);
     }
 
@@ -22,12 +22,12 @@ public class SnowFadeOnOffer : MonoBehaviour
 
     public void GoTitle()
     {
-        Singleton<TestManager>.GetInstance.LeftDebug(); 
+        TestManager.GetInstance.LeftDebug(); 
     }
 
     public void SetInPlayer(Transform Elevator)
     {
-        Singleton<GameManager>.GetInstance.Player.transform.position = Elevator.position + plusElevatorPosition;
+        GameManager.GetInstance.Player.transform.position = Elevator.position + plusElevatorPosition;
         // The camera is offset from the player by plusMovePosition.
         var CamPosi = Elevator.position + plusElevatorPosition + plusMovePosition;
         // z -10 sets the camera's depth.

@@ -20,9 +20,9 @@ public class SnowFootStepGenerator : MonoBehaviour
     /// </summary>
     public void SnowModeOn()
     {
-        OriginAction = Singleton<GameManager>.GetInstance.Player.GetComponent<PlayerAction>();
+        OriginAction = GameManager.GetInstance.Player.GetComponent<PlayerAction>();
         isSnowMode = true;
-        this.transform.parent = Singleton<GameManager>.GetInstance.Player.transform;
+        this.transform.parent = GameManager.GetInstance.Player.transform;
         this.transform.localPosition = new Vector3(0, 0, 0);
         this.GetComponent<SpriteRenderer>().enabled = true;
         // The player's own renderer is hidden so only one figure is drawn.

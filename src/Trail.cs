@@ -194,7 +194,7 @@ public class Trail : SLobject
 
     public Vector2 PlusMoveCalAndSetCarPositionToPlayer() //Game Play
     {
-        var PlayerT = Singleton<TestManager>.GetInstance.Player.transform;
+        var PlayerT = TestManager.GetInstance.Player.transform;
         // The offset is measured before the marker is moved onto the player, so it points from the
         // player to the marker's old position.
         Vector2 JewelPN = (Vector2)(Car.position - PlayerT.position);

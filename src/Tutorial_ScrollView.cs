@@ -45,13 +45,13 @@ public class Tutorial_ScrollView : MonoBehaviour
     public void SetOnTargetItem(Tutorial_Button button)
     {
         TargetButton = button;
-        Singleton<ObjectManager>.GetInstance.TargetItem = button.MyItemInfo.gameObject;
+        ObjectManager.GetInstance.TargetItem = button.MyItemInfo.gameObject;
     }
 
     public void SetOffTargetItem()
     {
         TargetButton = null;
-        Singleton<ObjectManager>.GetInstance.TargetItem = null;
+        ObjectManager.GetInstance.TargetItem = null;
     }
 
     /// <summary>
@@ -60,9 +60,9 @@ public class Tutorial_ScrollView : MonoBehaviour
     public void ButtonClicked(ItemInfo info)
     {
         explainedInfo = info;
-        Singleton<MyDialogueManger>.GetInstance.nowInfo = info;
-        Singleton<ObjectManager>.GetInstance.ItemImageOn(info);
-        Singleton<MyDialogueManger>.GetInstance.ItemExplain();
+        MyDialogueManger.GetInstance.nowInfo = info;
+        ObjectManager.GetInstance.ItemImageOn(info);
+        MyDialogueManger.GetInstance.ItemExplain();
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ public class Tutorial_ScrollView : MonoBehaviour
     /// </summary>
     public void ItemExplainOff()
     {
-        ObjectManager objects = Singleton<ObjectManager>.GetInstance;
+        ObjectManager objects = ObjectManager.GetInstance;
         if (explainedInfo != null && objects.ItemUIImage.sprite == explainedInfo.itemImage)
         {
             objects.ItemImageOff();
@@ -90,7 +90,7 @@ public class Tutorial_ScrollView : MonoBehaviour
         }
         buttons.Clear();
 
-        List<GameObject> haveItems = Singleton<ObjectManager>.GetInstance.HaveItems;
+        List<GameObject> haveItems = ObjectManager.GetInstance.HaveItems;
         for (int i = 0; i < haveItems.Count; i++)
         {
             AddItemButton(haveItems[i]);
