@@ -75,7 +75,7 @@ public class ActionListener : MonoBehaviour
                 Move(new Vector2(0, -1), moveSpeed);
             }
             Timer += Time.deltaTime;
-            if (Timer >= (1))
+            if (Timer >= 1)
             {
                 Timer = 0;
                 if (dir == 0)
@@ -156,22 +156,22 @@ public class ActionListener : MonoBehaviour
 
         // Idles is indexed in the Dir order Left, Right, Front, Back, so it needs at least four
         // entries.
-        if ((int)myDir == 0)
+        if (myDir == Dir.Left)
         {
             myAni.Play("LeftWalk");
             MyIdle = Idles[0];
         }
-        else if ((int)myDir == (int)Dir.Right)
+        else if (myDir == Dir.Right)
         {
             myAni.Play("RightWalk");
             MyIdle = Idles[1];
         }
-        else if ((int)myDir == (int)Dir.Front)
+        else if (myDir == Dir.Front)
         {
             myAni.Play("FrontWalk");
             MyIdle = Idles[2];
         }
-        else if ((int)myDir == (int)Dir.Back)
+        else if (myDir == Dir.Back)
         {
             myAni.Play("BackWalk");
             MyIdle = Idles[3];
@@ -379,7 +379,7 @@ public class ActionListener : MonoBehaviour
                         // probe; a blocked character stays where it stopped.
                         if (Rimshi.transform.position == transform.position)
                         {
-                            transform.position = (Vector3)DTposition;
+                            transform.position = DTposition;
                         }
 
                         ActingOff(Rimshi);
@@ -392,7 +392,7 @@ public class ActionListener : MonoBehaviour
                     {
                         if (Rimshi.transform.position == transform.position)
                         {
-                            transform.position = (Vector3)DTposition;
+                            transform.position = DTposition;
                         }
 
                         ActingOff(Rimshi);

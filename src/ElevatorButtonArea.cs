@@ -23,10 +23,10 @@ public class ElevatorButtonArea : SLobject
     {
         if (myButtonNumber != -1)
         {
-            var ps = myFrame.Rooms[myButtonNumber].ButtonTrf.transform;
+            var ps = myFrame.Rooms[myButtonNumber].ButtonTrf;
             // The button is reparented first, so setPosi is relative to Trf. z -1 puts it in
             // front.
-            ps.transform.parent = Trf;
+            ps.parent = Trf;
 
             //위치설정
             ps.localPosition = setPosi;

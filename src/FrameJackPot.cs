@@ -94,7 +94,7 @@ public class FrameJackPot : SLobject
         {
             // The centre symbol number is looked up in SolutionNumbers_Bird7, and that 1-based
             // value picks the colour. The fade time is blankN*0.2 seconds.
-            this.InnerFrameRender.DOColor(this.myVendingMachine.colorNumbers[this.myVendingMachine.SolutionNumbers_Bird7[this.myLines[0].myContents[this.myLines[0].centerInt].number] - 1], (float)this.blankN * 0.2f);
+            this.InnerFrameRender.DOColor(this.myVendingMachine.colorNumbers[this.myVendingMachine.SolutionNumbers_Bird7[this.myLines[0].myContents[this.myLines[0].centerInt].number] - 1], this.blankN * 0.2f);
             yield return StartCoroutine(this.Blank(this.blankN));
         }
         this.isSpining = false;
@@ -152,7 +152,7 @@ public class FrameJackPot : SLobject
             array[i] = this.myLines[i].centerInt;
         }
         // Saved under the per-save-file tag, so the Fixer view can read the same centres.
-        ES2.Save<int>(array, ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
+        ES2.Save(array, ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
     }
 
     public void LoadCenterData()

@@ -274,7 +274,7 @@ public class FrameRace : SLobject {
     public void setDirState(FourDir state)
     {
         ToSetDIr = state;
-        buttonUI.localPosition = myDirInfo[(int)dirToInt.Value[state]].dirTrf.localPosition;
+        buttonUI.localPosition = myDirInfo[dirToInt.Value[state]].dirTrf.localPosition;
     }
 
     int checkCount = 0;
@@ -301,7 +301,7 @@ public class FrameRace : SLobject {
 
             tmp.GO.SetActive(true);
             tmp.myTRF.localPosition = intTWOTolocalPosi(toSetPosi);
-            tmp.myRender.sprite = myDirInfo[(int)dirToInt.Value[Dir]].mySprite;
+            tmp.myRender.sprite = myDirInfo[dirToInt.Value[Dir]].mySprite;
             tmp.myDIr = Dir;
             tmp.myIntTWO = toSetPosi;
             // While loading, AddCount already holds the saved total, so it is not raised or saved
@@ -320,7 +320,7 @@ public class FrameRace : SLobject {
     {
         FrameRaceTile tmp;
         tmp = addContents[toRemovePosi];
-        int DirInt = (int)dirToInt.Value[tmp.myDIr];
+        int DirInt = dirToInt.Value[tmp.myDIr];
         // Refunds one arrow of the removed tile's direction and updates its counter text.
         setRemainArrow(DirInt, remainArrow[DirInt] += 1);
         tmp.GO.SetActive(false);
@@ -362,7 +362,7 @@ public class FrameRace : SLobject {
 
     public bool arrowUse(FourDir arrowDir)
     {
-        int DirInt = (int)dirToInt.Value[arrowDir];
+        int DirInt = dirToInt.Value[arrowDir];
         if (0 < remainArrow[DirInt])
         {
             setRemainArrow(DirInt, remainArrow[DirInt] -= 1);
@@ -391,7 +391,7 @@ public class FrameRace : SLobject {
         GameObject tmp = Instantiate(heartPrefab);
         FrameRaceHeart tmpFRH = tmp.GetComponent<FrameRaceHeart>();
         tmpFRH.myTrf.parent = this.transform;
-        tmpFRH.transform.localPosition = GenTrf.transform.localPosition;
+        tmpFRH.transform.localPosition = GenTrf.localPosition;
         heartLists.Add(tmpFRH);
         tmp.SetActive(true);
     }
@@ -427,7 +427,7 @@ public class FrameRace : SLobject {
     /// </summary>
     public void SaveTileInfo(int i)
     {
-        this.easySave((int)dirToInt.Value[pushedTile[i].myDIr], "Tile[" + i + "].ArrowDirInt");
+        this.easySave(dirToInt.Value[pushedTile[i].myDIr], "Tile[" + i + "].ArrowDirInt");
         this.easySave(pushedTile[i].myIntTWO.int1, "Tile[" + i + "].int1");
         this.easySave(pushedTile[i].myIntTWO.int2, "Tile[" + i + "].int2");
     }

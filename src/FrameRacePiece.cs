@@ -107,8 +107,8 @@ public class FrameRacePiece : MonoBehaviour {
         FourDir myDir = initDir;
         Vector3 goingv3 = new Vector3(0, 0, 0);
 
-        myPosi.plus(myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus);
-        goingv3 = myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus.trV3();
+        myPosi.plus(myFrame.myDirInfo[myFrame.dirToInt.Value[initDir]].toPlus);
+        goingv3 = myFrame.myDirInfo[myFrame.dirToInt.Value[initDir]].toPlus.trV3();
         goingv3 *= gap;
         myTween = myTRF.DOMove(goingv3, dur).SetRelative().SetEase(Ease.Linear);
         yield return myTween.WaitForCompletion();
@@ -122,8 +122,8 @@ public class FrameRacePiece : MonoBehaviour {
                 if ((bool)checker == true)
                 {
                     // true 는 움직임
-                    myPosi.plus(myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus);
-                    goingv3 = myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus.trV3();
+                    myPosi.plus(myFrame.myDirInfo[myFrame.dirToInt.Value[initDir]].toPlus);
+                    goingv3 = myFrame.myDirInfo[myFrame.dirToInt.Value[initDir]].toPlus.trV3();
                     goingv3 *= gap;
                     myTween = myTRF.DOMove(goingv3, dur).SetRelative().SetEase(Ease.Linear);
                     yield return myTween.WaitForCompletion();
@@ -140,8 +140,8 @@ public class FrameRacePiece : MonoBehaviour {
             {
                 // An arrow changes the heading for all later steps, not just this one.
                 initDir = (FourDir)checker;
-                myPosi.plus(myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus);
-                goingv3 = myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus.trV3();
+                myPosi.plus(myFrame.myDirInfo[myFrame.dirToInt.Value[initDir]].toPlus);
+                goingv3 = myFrame.myDirInfo[myFrame.dirToInt.Value[initDir]].toPlus.trV3();
                 goingv3 *= gap;
                 myTween = myTRF.DOMove(goingv3, dur).SetRelative().SetEase(Ease.Linear);
                 yield return myTween.WaitForCompletion();
@@ -182,8 +182,8 @@ public class FrameRacePiece : MonoBehaviour {
                         SoundManager.GetInstance.RegionSoundFSM.SendEvent(AnimalName);
                     }
 
-                    myPosi.plus(myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus);
-                    goingv3 = myFrame.myDirInfo[(int)myFrame.dirToInt.Value[initDir]].toPlus.trV3();
+                    myPosi.plus(myFrame.myDirInfo[myFrame.dirToInt.Value[initDir]].toPlus);
+                    goingv3 = myFrame.myDirInfo[myFrame.dirToInt.Value[initDir]].toPlus.trV3();
                     goingv3 *= gap;
                     myTween = myTRF.DOMove(goingv3, dur).SetRelative().SetEase(Ease.Linear);
                     yield return myTween.WaitForCompletion();

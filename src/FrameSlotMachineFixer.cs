@@ -30,7 +30,7 @@ public class FrameSlotMachineFixer : SLobject
     private void Start()
     {
         // The opened state persists, so a reopened machine skips straight to its open view.
-        this.easyLoad<bool>(ref this.OpenAlredy, "OpenAlredy");
+        this.easyLoad(ref this.OpenAlredy, "OpenAlredy");
         if (this.OpenAlredy)
         {
             this.Open();
@@ -53,7 +53,7 @@ public class FrameSlotMachineFixer : SLobject
         if (!this.OpenAlredy)
         {
             this.OpenAlredy = true;
-            this.easySave<bool>(this.OpenAlredy, "OpenAlredy");
+            this.easySave(this.OpenAlredy, "OpenAlredy");
         }
         this.Door.SetActive(false);
         this.OpenObjects.SetActive(true);

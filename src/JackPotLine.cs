@@ -60,7 +60,7 @@ public class JackPotLine : MonoBehaviour
                 num2 -= this.myContents.Length;
             }
             localPosition = this.myContents[num2].myTr.localPosition;
-            localPosition.y = (float)(54 - 27 * i);
+            localPosition.y = 54 - 27 * i;
             this.myContents[num2].myTr.localPosition = localPosition;
         }
     }
@@ -69,7 +69,7 @@ public class JackPotLine : MonoBehaviour
     {
         // PlusMove steps of 27 units each. Scrolling ends on the first frame past the target, so
         // it can overshoot and the final snap corrects that.
-        float toMove = (float)(PlusMove * 27);
+        float toMove = PlusMove * 27;
         float tmpMove = 0f;
         for (;;)
         {
@@ -117,7 +117,7 @@ public class JackPotLine : MonoBehaviour
         {
             this.contentNumbers[i] = this.myContents[i].number;
         }
-        ES2.Save<int>(this.contentNumbers, ObjectManager.GetInstance.currentDataName + "?tag=FrameSlotMachine." + name);
+        ES2.Save(this.contentNumbers, ObjectManager.GetInstance.currentDataName + "?tag=FrameSlotMachine." + name);
     }
 
     public void LoadCardData()

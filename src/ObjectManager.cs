@@ -363,7 +363,7 @@ public class ObjectManager : Singleton<ObjectManager>
         OnInveScene = InveScene;
 
         // Centres the scene on the main camera at a fixed z of -5.
-        OnInveScene.transform.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, -5);
+        OnInveScene.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, -5);
 
         // Parented to the camera so it follows the view while open.
         OnInveScene.transform.parent = Camera.main.transform;

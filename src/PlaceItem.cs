@@ -128,13 +128,13 @@ public class PlaceItem : SLobject
         {
             // Progress flags are saved only on pickup, so an item that was placed but never taken
             // does not count.
-            this.SaveToCurrent<bool>(true, "FirstRoom.getTheHatchingEgg");
+            this.SaveToCurrent(true, "FirstRoom.getTheHatchingEgg");
             this.AniFsm.SendEvent("OffAni");
             this.myFrame.EggEvent = true;
         }
         else if (this.onItemName == "얼음 열쇠")
         {
-            this.SaveToCurrent<bool>(true, "FirstRoom.getTheIceKey");
+            this.SaveToCurrent(true, "FirstRoom.getTheIceKey");
         }
         this.isItemOn = false;
         // The item goes back to the inventory under its stored name before that name is cleared.

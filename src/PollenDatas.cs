@@ -28,7 +28,7 @@ public class PollenDatas : SLobject
     {
         // The inspector array length sets how many counts are drawn. Counts are generated only
         // when none are saved.
-        if (!this.easyLoad<int>(ref this.solutionNumbers, "solutionNumbers"))
+        if (!this.easyLoad(ref this.solutionNumbers, "solutionNumbers"))
         {
             this.makeSolutionNumbers();
         }
@@ -39,10 +39,10 @@ public class PollenDatas : SLobject
         for (int i = 0; i < this.solutionNumbers.Length; i++)
         {
             // The upper bound is exclusive, so counts run from 1 to 5.
-            int num = global::UnityEngine.Random.Range(1, 6);
+            int num = UnityEngine.Random.Range(1, 6);
             this.solutionNumbers[i] = num;
         }
-        this.easySave<int>(this.solutionNumbers, "solutionNumbers");
+        this.easySave(this.solutionNumbers, "solutionNumbers");
     }
 
     public void makeFlowersToPollen(Transform PollenTransform, string FlowerName)
@@ -52,7 +52,7 @@ public class PollenDatas : SLobject
         // The count is 1-based, so count n spawns manyFlowers[n-1]. manyFlowers must hold 5
         // entries.
         int num2 = this.solutionNumbers[num] - 1;
-        GameObject gameObject = (GameObject)global::UnityEngine.Object.Instantiate(this.manyFlowers[num2]);
+        GameObject gameObject = Instantiate(this.manyFlowers[num2]);
         Flowers component = gameObject.GetComponent<Flowers>();
         gameObject.transform.parent = PollenTransform;
         gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -64,7 +64,7 @@ public class PollenDatas : SLobject
     {
         int num = this.FlowerNameToIndexValue.Value[FlowerName];
         int num2 = this.solutionNumbers[num] - 1;
-        GameObject gameObject = (GameObject)global::UnityEngine.Object.Instantiate(this.manyFlowers[num2]);
+        GameObject gameObject = Instantiate(this.manyFlowers[num2]);
         Flowers component = gameObject.GetComponent<Flowers>();
         gameObject.transform.parent = PollenTransform;
         gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);

@@ -18,7 +18,7 @@ public class PoolManager : MonoBehaviour
         this.obj = obj;
         for (int i = 0; i < poolSize; ++i)
         {
-            GameObject newObj = (GameObject)Instantiate(obj);
+            GameObject newObj = Instantiate(obj);
             PushObject(newObj);
         }
     }
@@ -37,7 +37,7 @@ public class PoolManager : MonoBehaviour
         {
             // Pool empty: a new copy is made under this object's parent and is only tracked once
             // pushed back.
-            GameObject newObj = Instantiate(obj, transform.parent.transform) as GameObject;
+            GameObject newObj = Instantiate(obj, transform.parent) as GameObject;
             return newObj;
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -37,15 +38,15 @@ public class RGBRoomChecker : SLobject
 
     private void Awake()
     {
-        if (!this.easyLoad<int>(ref this.solutionRGBPattern, "solutionRGBPattern"))
+        if (!this.easyLoad(ref this.solutionRGBPattern, "solutionRGBPattern"))
         {
             this.makeSolutionPattern();
         }
         // The input is restored only if its top index was saved. Otherwise it starts empty with
         // top at -1.
-        if (this.easyLoad<int>(ref this.addedRGBPatternTop, "addedRGBPatternTop"))
+        if (this.easyLoad(ref this.addedRGBPatternTop, "addedRGBPatternTop"))
         {
-            this.easyLoad<int>(ref this.addedRGBPattern, "addedRGBPattern");
+            this.easyLoad(ref this.addedRGBPattern, "addedRGBPattern");
         }
         this.SetDollRenderers();
     }
@@ -56,19 +57,19 @@ public class RGBRoomChecker : SLobject
         // values.
         int[] array = new int[this.solutionRGBPattern.Length];
         int index;
-        System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+        List<int> list = new List<int>();
         for (int i = 0; i < this.solutionRGBPattern.Length; i++)
         {
             list.Add(i);
         }
         for (int i = 0; i < this.solutionRGBPattern.Length; i++)
         {
-            index = global::UnityEngine.Random.Range(0, list.Count);
+            index = UnityEngine.Random.Range(0, list.Count);
             array[i] = this.solutionRGBPattern[list[index]];
             list.RemoveAt(index);
         }
         this.solutionRGBPattern = array;
-        this.easySave<int>(this.solutionRGBPattern, "solutionRGBPattern");
+        this.easySave(this.solutionRGBPattern, "solutionRGBPattern");
     }
 
     private void SetDollRenderers()
@@ -117,8 +118,8 @@ public class RGBRoomChecker : SLobject
         }
         // Input is saved after the check, so the stored sequence includes the entry that solved
         // it.
-        this.easySave<int>(this.addedRGBPattern, "addedRGBPattern");
-        this.easySave<int>(this.addedRGBPatternTop, "addedRGBPatternTop");
+        this.easySave(this.addedRGBPattern, "addedRGBPattern");
+        this.easySave(this.addedRGBPatternTop, "addedRGBPatternTop");
     }
 
     public bool CheckInputNumbers()

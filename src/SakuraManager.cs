@@ -86,7 +86,7 @@ public class SakuraManager : MonoBehaviour
     {
         // For example, at 1920x1080 with orthographic size 5 the half extents are about 8.89 x 5.
         // boxFixer 1.5 makes genBox about 13.3 x 7.5.
-        var cameraWidthDividerHeight = (float)myCam.pixelWidth / (float)myCam.pixelHeight;
+        var cameraWidthDividerHeight = (float)myCam.pixelWidth / myCam.pixelHeight;
         CameraSize = new Vector2(myCam.orthographicSize * cameraWidthDividerHeight, myCam.orthographicSize);
         genBox = CameraSize * boxFixer;
     }

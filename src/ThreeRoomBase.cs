@@ -16,8 +16,8 @@ public class ThreeRoomBase : SLobject
     private void Start()
     {
         // Saved values override the inspector defaults.
-        this.LoadFromCurrent<int>(ref Count, SaveCountID);
-        this.LoadFromCurrent<bool>(ref isClear, SaveTileClearID);
+        this.LoadFromCurrent(ref Count, SaveCountID);
+        this.LoadFromCurrent(ref isClear, SaveTileClearID);
     }
 
     public void DownCount()

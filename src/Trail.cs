@@ -197,7 +197,7 @@ public class Trail : SLobject
         var PlayerT = TestManager.GetInstance.Player.transform;
         // The offset is measured before the marker is moved onto the player, so it points from the
         // player to the marker's old position.
-        Vector2 JewelPN = (Vector2)(Car.position - PlayerT.position);
+        Vector2 JewelPN = Car.position - PlayerT.position;
         CarRen.enabled = true;
         Car.position = PlayerT.position;
         return JewelPN;
