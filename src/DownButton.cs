@@ -63,7 +63,6 @@ public class DownButton : MonoBehaviour {
     {
         if (isMouseOn)
         {
-            Vector3 MousePostion = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Up();
         }
 

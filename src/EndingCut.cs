@@ -84,7 +84,7 @@ public class EndingCut : MonoBehaviour
         Vector3 plusValue = Vector3.zero;
 
         // walkingSpeed eases from its current value to EndWalkSpeed. The player moves down in y.
-        var wallingSpeedValueTween = DOTween.To(() => walkingSpeed, x => walkingSpeed = x, EndWalkSpeed, walkingSpeedIncreaseDur);
+        DOTween.To(() => walkingSpeed, x => walkingSpeed = x, EndWalkSpeed, walkingSpeedIncreaseDur);
         while (true)
         {
             
@@ -98,7 +98,7 @@ public class EndingCut : MonoBehaviour
     public void SetWalkingSpeedDown(float downTime)
     {
         // Slows to 0 over downTime. MoveForever keeps running, but with zero movement.
-        var wallingSpeedValueDownTween = DOTween.To(() => walkingSpeed, x => walkingSpeed = x, 0, downTime);
+        DOTween.To(() => walkingSpeed, x => walkingSpeed = x, 0, downTime);
     }
     #endregion
 
@@ -110,7 +110,7 @@ public class EndingCut : MonoBehaviour
     IEnumerator DoEnd()
     {
         // Fades the fade image's alpha to 1, linearly.
-        var WhiteFadeTween = GameManager.GetInstance.FadeImg.DOFade(1, whiteFadeDur).SetEase(Ease.Linear);
+        GameManager.GetInstance.FadeImg.DOFade(1, whiteFadeDur).SetEase(Ease.Linear);
         yield break;
     }
 }

@@ -160,8 +160,7 @@ public class FrameJackPot : SLobject
         if (ES2.Exists(ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName))
         {
             // The loaded array must hold at least myLines.Length entries.
-            int[] array = new int[this.myLines.Length];
-            array = ES2.LoadArray<int>(ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
+            int[] array = ES2.LoadArray<int>(ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
             for (int i = 0; i < this.myLines.Length; i++)
             {
                 this.myLines[i].centerInt = array[i];

@@ -83,11 +83,6 @@ public class FrameSlotMachineFixer : SLobject
 
     public bool itemCompare()
     {
-        bool result = false;
-        if (ObjectManager.GetInstance.TargetItemName() == "십자드라이버")
-        {
-            result = true;
-        }
-        return result;
+        return ObjectManager.GetInstance.TargetItemName() == "십자드라이버";
     }
 }

@@ -44,7 +44,6 @@ public class JackPotLine : MonoBehaviour
     public void SetCenterPosi(int cen)
     {
         this.centerInt = cen;
-        Vector3 localPosition = default(Vector3);
         // The layout starts two symbols above the centre and wraps. With 5 symbols and cen 1, the
         // order top to bottom is 4,0,1,2,3 at y 54,27,0,-27,-54.
         int num = cen - 2;
@@ -59,7 +58,7 @@ public class JackPotLine : MonoBehaviour
             {
                 num2 -= this.myContents.Length;
             }
-            localPosition = this.myContents[num2].myTr.localPosition;
+            Vector3 localPosition = this.myContents[num2].myTr.localPosition;
             localPosition.y = 54 - 27 * i;
             this.myContents[num2].myTr.localPosition = localPosition;
         }

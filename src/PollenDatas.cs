@@ -39,8 +39,7 @@ public class PollenDatas : SLobject
         for (int i = 0; i < this.solutionNumbers.Length; i++)
         {
             // The upper bound is exclusive, so counts run from 1 to 5.
-            int num = UnityEngine.Random.Range(1, 6);
-            this.solutionNumbers[i] = num;
+            this.solutionNumbers[i] = UnityEngine.Random.Range(1, 6);
         }
         this.easySave(this.solutionNumbers, "solutionNumbers");
     }

@@ -120,12 +120,10 @@ public class SlotContents : MonoBehaviour
         this.isSwapping = true;
         toS.isSwapping = true;
         float moveSpeed = 0.7f;
-        GameObject gameObject = base.gameObject;
-        GameObject gameObject2 = toS.gameObject;
-        Tween aTween = gameObject.transform.DOMove(gameObject2.transform.position, moveSpeed, false).SetAutoKill(false);
-        Tween bTween = gameObject2.transform.DOMove(gameObject.transform.position, moveSpeed, false).SetAutoKill(false);
-        Tween arTween = gameObject.transform.DORotate(gameObject2.transform.eulerAngles, moveSpeed, RotateMode.Fast).SetAutoKill(false);
-        Tween brTween = gameObject2.transform.DORotate(gameObject.transform.eulerAngles, moveSpeed, RotateMode.Fast).SetAutoKill(false);
+        Tween aTween = transform.DOMove(toS.transform.position, moveSpeed, false).SetAutoKill(false);
+        Tween bTween = toS.transform.DOMove(transform.position, moveSpeed, false).SetAutoKill(false);
+        Tween arTween = transform.DORotate(toS.transform.eulerAngles, moveSpeed, RotateMode.Fast).SetAutoKill(false);
+        Tween brTween = toS.transform.DORotate(transform.eulerAngles, moveSpeed, RotateMode.Fast).SetAutoKill(false);
         // Both symbols animate to each other's pose, then snap back. The actual swap exchanges
         // their data, so the reel positions never change.
         yield return aTween.WaitForCompletion();

@@ -185,7 +185,6 @@ public class TestManager : Singleton<TestManager>
 		plusJumping = 0;
 		//업데이트에 값 전달
 		Coroutine mu = StartCoroutine(MoveUpdate(MovingObject));
-		Vector3 OLP = MovingObject.localPosition;
 
 		var moving = 
 			DOTween.To(() => plusMovingV, 
@@ -254,7 +253,7 @@ public class TestManager : Singleton<TestManager>
 		// The camera keeps z at -10 while moving to the target's x and y.
 		targetPosi.z = -10f;
 
-		var ZoomM =mainCamTrf.DOMove(targetPosi,MoveSpeed);
+		mainCamTrf.DOMove(targetPosi,MoveSpeed);
 
 		yield return ZoomT.WaitForCompletion(); 
         if(!justZoom)
@@ -278,7 +277,7 @@ public class TestManager : Singleton<TestManager>
 			DOTween.To(() => mainCamera.orthographicSize, 
 				x => mainCamera.orthographicSize = x, originCameraSize, ZoomSpeed);
 
-		var ZoomM =mainCamTrf.DOMove(originCameraPosi,MoveSpeed);
+		mainCamTrf.DOMove(originCameraPosi,MoveSpeed);
 
 		yield return ZoomT.WaitForCompletion();
 
