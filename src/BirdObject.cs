@@ -21,7 +21,7 @@ public class BirdObject : MonoBehaviour
     #endregion
 
     #region Coroutine Variables
-    private Coroutine flying2;
+    private Coroutine flying;
     #endregion
 
     #region Original Variables
@@ -38,7 +38,7 @@ public class BirdObject : MonoBehaviour
 
     void Start()
     {
-        flying2 = StartCoroutine(RandomMove());
+        flying = StartCoroutine(RandomMove());
     }
 
     /// <summary>
@@ -48,9 +48,9 @@ public class BirdObject : MonoBehaviour
     private void Die()
     {
         myFrame.birdDecrease(this.gameObject);
-        // RandomMove restarts itself and stores each new run in flying2, so this handle always
+        // RandomMove restarts itself and stores each new run in flying, so this handle always
         // points at the current leg of flight.
-        StopCoroutine(flying2);
+        StopCoroutine(flying);
         StartCoroutine(Fall());
         StartCoroutine(RotateSprite());
     }
@@ -103,10 +103,10 @@ public class BirdObject : MonoBehaviour
             Timer += Time.deltaTime;
             this.transform.localPosition += moveSpeed * FixedMovePosition * Time.deltaTime;
             // After 1 to 2 seconds a fresh run picks a new direction, and its handle replaces
-            // flying2 so Die can stop it.
+            // flying so Die can stop it.
             if (Timer >= MoveTime)
             {
-                flying2 = StartCoroutine(RandomMove());
+                flying = StartCoroutine(RandomMove());
                 yield break;
             }
             yield return null;

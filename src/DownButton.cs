@@ -38,9 +38,9 @@ public class DownButton : MonoBehaviour {
     {
         if (isMouseOn)
         {
-            Vector3 MousePostion = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 MousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // A zero-length ray tests only the point under the pointer.
-            RaycastHit2D hit = Physics2D.Raycast(MousePostion, Vector2.zero);
+            RaycastHit2D hit = Physics2D.Raycast(MousePosition, Vector2.zero);
             if (hit.collider == null)
             {
 

@@ -104,11 +104,11 @@ public class FrameJackPot : SLobject
 
     private bool CheckCenter()
     {
-        int num = this.myLines[0].myContents[this.myLines[0].centerInt].number;
+        int centerNumber = this.myLines[0].myContents[this.myLines[0].centerInt].number;
         bool result = true;
         for (int i = 1; i < this.myLines.Length; i++)
         {
-            if (num != this.myLines[i].myContents[this.myLines[i].centerInt].number)
+            if (centerNumber != this.myLines[i].myContents[this.myLines[i].centerInt].number)
             {
                 result = false;
                 break;
@@ -116,7 +116,7 @@ public class FrameJackPot : SLobject
         }
         if (result)
         {
-            print(num + " is JackPot!!");
+            print(centerNumber + " is JackPot!!");
             return true;
         }
         return false;
@@ -146,13 +146,13 @@ public class FrameJackPot : SLobject
 
     public void SaveCenterData()
     {
-        int[] array = new int[this.myLines.Length];
+        int[] centers = new int[this.myLines.Length];
         for (int i = 0; i < this.myLines.Length; i++)
         {
-            array[i] = this.myLines[i].centerInt;
+            centers[i] = this.myLines[i].centerInt;
         }
         // Saved under the per-save-file tag, so the Fixer view can read the same centres.
-        ES2.Save(array, ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
+        ES2.Save(centers, ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
     }
 
     public void LoadCenterData()
@@ -160,10 +160,10 @@ public class FrameJackPot : SLobject
         if (ES2.Exists(ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName))
         {
             // The loaded array must hold at least myLines.Length entries.
-            int[] array = ES2.LoadArray<int>(ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
+            int[] centers = ES2.LoadArray<int>(ObjectManager.GetInstance.currentDataName + "?tag=" + this.saveArrayName);
             for (int i = 0; i < this.myLines.Length; i++)
             {
-                this.myLines[i].centerInt = array[i];
+                this.myLines[i].centerInt = centers[i];
             }
         }
     }

@@ -338,8 +338,8 @@ public class FrameRace : SLobject {
     {
         // Always removes index 0 since RemoveTile shrinks pushedTile each pass; a single save
         // follows.
-        int lenth = pushedTile.Count;
-        for(int i = 0; i < lenth; i++)
+        int count = pushedTile.Count;
+        for(int i = 0; i < count; i++)
         {
             RemoveTile(pushedTile[0].myIntTWO,false);
         }
@@ -377,8 +377,8 @@ public class FrameRace : SLobject {
 
     public void SetAllTileAppear()
     {
-        int lenth = pushedTile.Count;
-        for(int i = 0; i < lenth; i++)
+        int count = pushedTile.Count;
+        for(int i = 0; i < count; i++)
         {
             pushedTile[i].SetAppear();
         }

@@ -61,8 +61,8 @@ public class FrameRacePiece : MonoBehaviour {
 
     public void setEmpty()
     {
-        int lenth = eatAlreadys.Count;
-        for (int i = 0; i < lenth; i++)
+        int count = eatAlreadys.Count;
+        for (int i = 0; i < count; i++)
         {
             eatAlreadys[0].SetOrigin();
             eatAlreadys.RemoveAt(0);

@@ -46,21 +46,21 @@ public class JackPotLine : MonoBehaviour
         this.centerInt = cen;
         // The layout starts two symbols above the centre and wraps. With 5 symbols and cen 1, the
         // order top to bottom is 4,0,1,2,3 at y 54,27,0,-27,-54.
-        int num = cen - 2;
-        if (num < 0)
+        int topIndex = cen - 2;
+        if (topIndex < 0)
         {
-            num = this.myContents.Length + num;
+            topIndex = this.myContents.Length + topIndex;
         }
         for (int i = 0; i < this.myContents.Length; i++)
         {
-            int num2 = num + i;
-            if (num2 >= this.myContents.Length)
+            int index = topIndex + i;
+            if (index >= this.myContents.Length)
             {
-                num2 -= this.myContents.Length;
+                index -= this.myContents.Length;
             }
-            Vector3 localPosition = this.myContents[num2].myTr.localPosition;
+            Vector3 localPosition = this.myContents[index].myTr.localPosition;
             localPosition.y = 54 - 27 * i;
-            this.myContents[num2].myTr.localPosition = localPosition;
+            this.myContents[index].myTr.localPosition = localPosition;
         }
     }
 
@@ -98,12 +98,12 @@ public class JackPotLine : MonoBehaviour
             yield return null;
         }
         // Only PlusMove % 5 changes the centre, so this assumes a 5-symbol reel.
-        int num = this.centerInt - PlusMove % 5;
-        if (num < 0)
+        int newCenter = this.centerInt - PlusMove % 5;
+        if (newCenter < 0)
         {
-            num = this.myContents.Length + num;
+            newCenter = this.myContents.Length + newCenter;
         }
-        this.SetCenterPosi(num);
+        this.SetCenterPosi(newCenter);
         SoundManager.GetInstance.RegionSoundFSM.SendEvent("DalGak");
         yield break;
     }

@@ -152,9 +152,9 @@ public class ObjectManager : Singleton<ObjectManager>
         detectEvent = null;
     }
     
-    public void GetItemS(string GetTem)
+    public void GetItemS(string itemName)
     {
-        var LoadObject = Resources.Load("Prefab/" + GetTem) as GameObject;
+        var LoadObject = Resources.Load("Prefab/" + itemName) as GameObject;
         AddItem(LoadObject);
         ItemImageOn(LoadObject.GetComponent<ItemInfo>());
         DialogueLua.SetVariable("GetItem", LoadObject.name);
@@ -201,25 +201,25 @@ public class ObjectManager : Singleton<ObjectManager>
     }
     public void RemoveItemByString(string itemname)
     {
-        var int1 = IndexByString(itemname);
-        if (int1 != -1)
+        var index = IndexByString(itemname);
+        if (index != -1)
         {
 
-            if (TargetItem == HaveItems[int1])
+            if (TargetItem == HaveItems[index])
             {
                 HaveItemMenu.SetOffTargetItem();
             }
-            if (PlayMakerGlobals.Instance.Variables.FindFsmBool("Have" + HaveItems[int1].name) != null)
+            if (PlayMakerGlobals.Instance.Variables.FindFsmBool("Have" + HaveItems[index].name) != null)
             {
-                if ((PlayMakerGlobals.Instance.Variables.FindFsmBool("Have" + HaveItems[int1].name).Value == true))
+                if ((PlayMakerGlobals.Instance.Variables.FindFsmBool("Have" + HaveItems[index].name).Value == true))
                 {
 
-                    PlayMakerGlobals.Instance.Variables.FindFsmBool("Have" + HaveItems[int1].name).Value = false;
+                    PlayMakerGlobals.Instance.Variables.FindFsmBool("Have" + HaveItems[index].name).Value = false;
 
                 }
             }
-            HaveItemMenu.RemoveItemButton(HaveItems[int1]);
-            HaveItems.Remove(HaveItems[int1]);
+            HaveItemMenu.RemoveItemButton(HaveItems[index]);
+            HaveItems.Remove(HaveItems[index]);
         }
 
 

@@ -42,25 +42,25 @@ public class PlaceItem : SLobject
     private void LoadState()
     {
         // With no stored item the slot stays as it is; init does nothing when the flag is false.
-        bool b = false;
+        bool itemOn = false;
         string itemName = string.Empty;
         if (name == "OnUpperItem")
         {
-            b = this.myFsm.FsmVariables.FindFsmBool("RefriUpperItemOn").Value;
-            if (b)
+            itemOn = this.myFsm.FsmVariables.FindFsmBool("RefriUpperItemOn").Value;
+            if (itemOn)
             {
                 itemName = this.myFsm.FsmVariables.FindFsmString("UpperItemName").Value;
             }
         }
         else if (name == "OnLowerItem")
         {
-            b = this.myFsm.FsmVariables.FindFsmBool("RefriLowerItemOn").Value;
-            if (b)
+            itemOn = this.myFsm.FsmVariables.FindFsmBool("RefriLowerItemOn").Value;
+            if (itemOn)
             {
                 itemName = this.myFsm.FsmVariables.FindFsmString("LowerItemName").Value;
             }
         }
-        this.init(b, itemName);
+        this.init(itemOn, itemName);
     }
 
     public void OnEnable()
@@ -98,13 +98,13 @@ public class PlaceItem : SLobject
         ObjectManager.GetInstance.RemoveItemByString(ItemName);
         this.isItemOn = true;
         this.onItemName = ItemName;
-        GameObject gameObject = Resources.Load("Prefab/" + ItemName) as GameObject;
+        GameObject itemPrefab = Resources.Load("Prefab/" + ItemName) as GameObject;
         GetComponent<BoxCollider2D>().enabled = true;
         this.Seen.GetComponent<SpriteRenderer>().enabled = true;
-        this.Seen.GetComponent<SpriteRenderer>().sprite = gameObject.GetComponent<SpriteRenderer>().sprite;
+        this.Seen.GetComponent<SpriteRenderer>().sprite = itemPrefab.GetComponent<SpriteRenderer>().sprite;
         // Sprites imported at 1 pixel per unit are scaled down by 100 to match the size of sprites
         // drawn at 100 pixels per unit.
-        if (gameObject.GetComponent<SpriteRenderer>().sprite.pixelsPerUnit == 1f)
+        if (itemPrefab.GetComponent<SpriteRenderer>().sprite.pixelsPerUnit == 1f)
         {
             this.Seen.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
         }

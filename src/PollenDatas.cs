@@ -47,36 +47,36 @@ public class PollenDatas : SLobject
     public void makeFlowersToPollen(Transform PollenTransform, string FlowerName)
     {
         // An unknown flower name throws KeyNotFoundException.
-        int num = this.FlowerNameToIndexValue.Value[FlowerName];
+        int flowerIndex = this.FlowerNameToIndexValue.Value[FlowerName];
         // The count is 1-based, so count n spawns manyFlowers[n-1]. manyFlowers must hold 5
         // entries.
-        int num2 = this.solutionNumbers[num] - 1;
-        GameObject gameObject = Instantiate(this.manyFlowers[num2]);
-        Flowers component = gameObject.GetComponent<Flowers>();
-        gameObject.transform.parent = PollenTransform;
-        gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-        component.SetFlowerInfos(this.flowerSpirteDatas[num].sprites);
-        gameObject.SetActive(true);
+        int bunchIndex = this.solutionNumbers[flowerIndex] - 1;
+        GameObject flowers = Instantiate(this.manyFlowers[bunchIndex]);
+        Flowers flowerInfo = flowers.GetComponent<Flowers>();
+        flowers.transform.parent = PollenTransform;
+        flowers.transform.localPosition = new Vector3(0f, 0f, 0f);
+        flowerInfo.SetFlowerInfos(this.flowerSpirteDatas[flowerIndex].sprites);
+        flowers.SetActive(true);
     }
 
     public void makeFlowersToPollenMuteSound(Transform PollenTransform, string FlowerName)
     {
-        int num = this.FlowerNameToIndexValue.Value[FlowerName];
-        int num2 = this.solutionNumbers[num] - 1;
-        GameObject gameObject = Instantiate(this.manyFlowers[num2]);
-        Flowers component = gameObject.GetComponent<Flowers>();
-        gameObject.transform.parent = PollenTransform;
-        gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-        component.SetFlowerInfosWithOutSound(this.flowerSpirteDatas[num].sprites);
-        gameObject.SetActive(true);
+        int flowerIndex = this.FlowerNameToIndexValue.Value[FlowerName];
+        int bunchIndex = this.solutionNumbers[flowerIndex] - 1;
+        GameObject flowers = Instantiate(this.manyFlowers[bunchIndex]);
+        Flowers flowerInfo = flowers.GetComponent<Flowers>();
+        flowers.transform.parent = PollenTransform;
+        flowers.transform.localPosition = new Vector3(0f, 0f, 0f);
+        flowerInfo.SetFlowerInfosWithOutSound(this.flowerSpirteDatas[flowerIndex].sprites);
+        flowers.SetActive(true);
     }
 
     private IEnumerator LockEvent(GameObject toLockObj, float Time)
     {
-        string oringTag = toLockObj.tag;
+        string originTag = toLockObj.tag;
         toLockObj.tag = "Untagged";
         yield return new WaitForSeconds(Time);
-        toLockObj.tag = oringTag;
+        toLockObj.tag = originTag;
         yield break;
     }
 }

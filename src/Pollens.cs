@@ -31,48 +31,48 @@ public class Pollens : MonoBehaviour
 
     public void SetFlowerPosition(string Flower)
     {
-        GameObject flower2;
+        GameObject flower;
         if (Flower == "빨간 씨앗")
         {
-            flower2 = this.Flowers[0];
+            flower = this.Flowers[0];
         }
         else if (Flower == "주황 씨앗")
         {
-            flower2 = this.Flowers[1];
+            flower = this.Flowers[1];
         }
         else if (Flower == "노란 씨앗")
         {
-            flower2 = this.Flowers[2];
+            flower = this.Flowers[2];
         }
         else if (Flower == "초록 씨앗")
         {
-            flower2 = this.Flowers[3];
+            flower = this.Flowers[3];
         }
         else
         {
-            flower2 = new GameObject();
+            flower = new GameObject();
         }
-        flower2.transform.parent = transform;
-        flower2.SetActive(true);
-        flower2.transform.localPosition = new Vector3(0f, 0f, 0f);
+        flower.transform.parent = transform;
+        flower.SetActive(true);
+        flower.transform.localPosition = new Vector3(0f, 0f, 0f);
     }
 
     public string SeedColor()
     {
-        string text = ObjectManager.GetInstance.TargetItemName();
-        if (text == "빨간 씨앗")
+        string itemName = ObjectManager.GetInstance.TargetItemName();
+        if (itemName == "빨간 씨앗")
         {
             return "Red";
         }
-        if (text == "주황 씨앗")
+        if (itemName == "주황 씨앗")
         {
             return "Orange";
         }
-        if (text == "노란 씨앗")
+        if (itemName == "노란 씨앗")
         {
             return "Yellow";
         }
-        if (text == "초록 씨앗")
+        if (itemName == "초록 씨앗")
         {
             return "Green";
         }

@@ -55,7 +55,7 @@ public class RGBRoomChecker : SLobject
     {
         // Fisher–Yates-style draw without repeats, so the result is a permutation of the inspector
         // values.
-        int[] array = new int[this.solutionRGBPattern.Length];
+        int[] shuffled = new int[this.solutionRGBPattern.Length];
         int index;
         List<int> list = new List<int>();
         for (int i = 0; i < this.solutionRGBPattern.Length; i++)
@@ -65,10 +65,10 @@ public class RGBRoomChecker : SLobject
         for (int i = 0; i < this.solutionRGBPattern.Length; i++)
         {
             index = UnityEngine.Random.Range(0, list.Count);
-            array[i] = this.solutionRGBPattern[list[index]];
+            shuffled[i] = this.solutionRGBPattern[list[index]];
             list.RemoveAt(index);
         }
-        this.solutionRGBPattern = array;
+        this.solutionRGBPattern = shuffled;
         this.easySave(this.solutionRGBPattern, "solutionRGBPattern");
     }
 
@@ -83,25 +83,25 @@ public class RGBRoomChecker : SLobject
 
     public void RGBAdd(string addC)
     {
-        int num = -1;
+        int colorNumber = -1;
         if (addC == "R")
         {
-            num = 0;
+            colorNumber = 0;
         }
         else if (addC == "G")
         {
-            num = 1;
+            colorNumber = 1;
         }
         else
         {
             // Any string other than "R" or "G" counts as 2.
-            num = 2;
+            colorNumber = 2;
         }
         if (this.addedRGBPatternTop < this.addedRGBPattern.Length - 1)
         {
             // This fills the window until full. After that the older entries shift left and the
             // newest goes in the last slot.
-            this.addedRGBPattern[this.addedRGBPatternTop += 1] = num;
+            this.addedRGBPattern[this.addedRGBPatternTop += 1] = colorNumber;
         }
         else
         {
@@ -109,7 +109,7 @@ public class RGBRoomChecker : SLobject
             {
                 this.addedRGBPattern[i] = this.addedRGBPattern[i + 1];
             }
-            this.addedRGBPattern[this.addedRGBPatternTop] = num;
+            this.addedRGBPattern[this.addedRGBPatternTop] = colorNumber;
         }
         // Only a full window is checked, so unfilled slots (0, red) never count as input.
         if (this.addedRGBPatternTop == this.addedRGBPattern.Length - 1 && this.CheckInputNumbers())
@@ -126,18 +126,18 @@ public class RGBRoomChecker : SLobject
     {
         for (int i = 0; i < this.solutionRGBPattern.Length; i++)
         {
-            int num;
+            int solutionColor;
             // Values of 10 or more stand for the same colour as value-10; only the doll sprite
             // differs. For example, 11 requires an input of 1.
             if (this.solutionRGBPattern[i] >= 10)
             {
-                num = this.solutionRGBPattern[i] - 10;
+                solutionColor = this.solutionRGBPattern[i] - 10;
             }
             else
             {
-                num = this.solutionRGBPattern[i];
+                solutionColor = this.solutionRGBPattern[i];
             }
-            if (this.addedRGBPattern[i] != num)
+            if (this.addedRGBPattern[i] != solutionColor)
             {
                 return false;
             }

@@ -63,14 +63,14 @@ public class Refiframe : MonoBehaviour
     {
         if (this.EggEvent)
         {
-            EggEvent component = this.EggEventUI.GetComponent<EggEvent>();
+            EggEvent eggEvent = this.EggEventUI.GetComponent<EggEvent>();
             // The flag is cleared first so the UI opens once for each time the egg is taken out.
             this.EggEvent = false;
             this.EggEventUI.SetActive(true);
             // The UI is re-parented under GameManager so it stays visible outside this frame.
             this.EggEventUI.transform.parent = GameManager.GetInstance.transform;
-            ButtonManager.GetInstance.SetRectPosi(component.myRectTrf, new Vector2(0.5f, 0.85f));
-            component.myRectTrf.localScale = Vector3.one;
+            ButtonManager.GetInstance.SetRectPosi(eggEvent.myRectTrf, new Vector2(0.5f, 0.85f));
+            eggEvent.myRectTrf.localScale = Vector3.one;
         }
     }
 }

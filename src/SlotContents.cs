@@ -44,10 +44,10 @@ public class SlotContents : MonoBehaviour
 
     public void Swap(SlotContents toS)
     {
-        int number = this.number;
+        int oldNumber = this.number;
         // The number is copied first because SetContentData overwrites this.number.
         this.SetContentData(toS.number);
-        toS.SetContentData(number);
+        toS.SetContentData(oldNumber);
         // Both reels are saved because the swap may cross reels.
         toS.myLine.SaveCardData();
         this.myLine.SaveCardData();
@@ -66,9 +66,9 @@ public class SlotContents : MonoBehaviour
         Collider2D tmpC = null;
         for (;;)
         {
-            Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            vector.z = transform.position.z;
-            RaycastHit2D hit = Physics2D.Raycast(vector, Vector2.zero);
+            Vector3 pointer = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            pointer.z = transform.position.z;
+            RaycastHit2D hit = Physics2D.Raycast(pointer, Vector2.zero);
             if (hit.collider == null)
             {
                 if (tmpC != null && tmpC.tag.Equals("Bullet"))
@@ -107,7 +107,7 @@ public class SlotContents : MonoBehaviour
                 }
                 yield break;
             }
-            this.myFixerFrame.illusion.transform.position = vector;
+            this.myFixerFrame.illusion.transform.position = pointer;
             yield return null;
         }
     }

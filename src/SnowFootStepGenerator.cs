@@ -96,14 +96,14 @@ public class SnowFootStepGenerator : MonoBehaviour
     {
         if (isMakeFootStep)
         {
-            GameObject SkrPrf = GetAcitvePool();
+            GameObject footStep = GetAcitvePool();
             // Placed at GenPosition relative to this object, then detached so the print stays on
             // the ground.
-            SkrPrf.transform.parent = this.transform;
-            SkrPrf.transform.localPosition = GenPosition;
-            SkrPrf.transform.parent = null;
-            SkrPrf.GetComponent<SpriteRenderer>().sprite = stepSprites[n];
-            SkrPrf.SetActive(true);
+            footStep.transform.parent = this.transform;
+            footStep.transform.localPosition = GenPosition;
+            footStep.transform.parent = null;
+            footStep.GetComponent<SpriteRenderer>().sprite = stepSprites[n];
+            footStep.SetActive(true);
         }
     }
 

@@ -23,7 +23,7 @@ public class Trail : SLobject
     public float HorS = 9.5f;
     public float Vers = 6f;
 
-    Vector2 HorinzonFull = new Vector2(46f, 8f);
+    Vector2 HorizontalFull = new Vector2(46f, 8f);
     Vector2 VerticalFull = new Vector2(10f, 32f);
 
     public float WaitTime = 1f;
@@ -37,7 +37,7 @@ public class Trail : SLobject
             makeSolutionPattern();
         }
 
-        SetTralsColor();
+        SetTrailsColor();
     }
 
     void Start()
@@ -61,7 +61,7 @@ public class Trail : SLobject
 
         // Draws a random index without replacement from the remaining positions, so the result is
         // a permutation of the current values. With length 4 this is 4*3*2*1 = 24 possible orders.
-        int[] schuffle = new int[solutionRGBPattern.Length];
+        int[] shuffle = new int[solutionRGBPattern.Length];
 
         List<int> numList = new List<int>();
 
@@ -72,16 +72,16 @@ public class Trail : SLobject
         for (int i = 0; i < solutionRGBPattern.Length; i++)
         {
             num = Random.Range(0, numList.Count);
-            schuffle[i] = solutionRGBPattern[numList[num]];
+            shuffle[i] = solutionRGBPattern[numList[num]];
             numList.RemoveAt(num);
         }
         // The shuffled array replaces the serialized one and is saved, so later loads reuse this
         // pattern instead of rolling again.
-        solutionRGBPattern = schuffle;
+        solutionRGBPattern = shuffle;
         this.easySave(solutionRGBPattern, "solutionRGBPattern");
     }
 
-    void SetTralsColor()
+    void SetTrailsColor()
     {
         for (int i = 0; i < trailSprites.Length; i++)
         {
@@ -157,8 +157,8 @@ public class Trail : SLobject
 		StartCoroutine (CarLoop ());
         Masks.Value[FourDir.Left].size = VerticalFull;
         Masks.Value[FourDir.Right].size = VerticalFull;
-        Masks.Value[FourDir.Up].size = HorinzonFull;
-        Masks.Value[FourDir.Down].size = HorinzonFull;
+        Masks.Value[FourDir.Up].size = HorizontalFull;
+        Masks.Value[FourDir.Down].size = HorizontalFull;
     }
 
     IEnumerator TrailLoad()
@@ -169,7 +169,7 @@ public class Trail : SLobject
 		// 10.5 s for horizontal sides and 7 s for vertical ones.
 		var RightGo = DOTween.To(
 			        () => Masks.Value[FourDir.Down].size,
-			          x => Masks.Value[FourDir.Down].size = x, HorinzonFull, HorS + whatS).SetEase(Ease.Linear);
+			          x => Masks.Value[FourDir.Down].size = x, HorizontalFull, HorS + whatS).SetEase(Ease.Linear);
         yield return RightGo.WaitForCompletion();
         
         var UpGo = DOTween.To(
@@ -177,10 +177,10 @@ public class Trail : SLobject
                        x => Masks.Value[FourDir.Right].size = x, VerticalFull, Vers + whatS).SetEase(Ease.Linear);
         yield return UpGo.WaitForCompletion();
         
-        var LefttGo = DOTween.To(
+        var LeftGo = DOTween.To(
                      () => Masks.Value[FourDir.Up].size,
-                       x => Masks.Value[FourDir.Up].size = x, HorinzonFull, HorS + whatS).SetEase(Ease.Linear);
-        yield return LefttGo.WaitForCompletion();
+                       x => Masks.Value[FourDir.Up].size = x, HorizontalFull, HorS + whatS).SetEase(Ease.Linear);
+        yield return LeftGo.WaitForCompletion();
         
         var DownGo = DOTween.To(
                      () => Masks.Value[FourDir.Left].size,
@@ -197,9 +197,9 @@ public class Trail : SLobject
         var PlayerT = TestManager.GetInstance.Player.transform;
         // The offset is measured before the marker is moved onto the player, so it points from the
         // player to the marker's old position.
-        Vector2 JewelPN = Car.position - PlayerT.position;
+        Vector2 plusMove = Car.position - PlayerT.position;
         CarRen.enabled = true;
         Car.position = PlayerT.position;
-        return JewelPN;
+        return plusMove;
     }
 }
